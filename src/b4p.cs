@@ -1,0 +1,666 @@
+namespace Dbasic
+{
+    using System;
+    using System.Windows.Forms;
+    using Microsoft.WindowsCE.Forms;
+    using System.Text;
+    using Dbasic.EnhancedControls;
+    using TreeView;
+
+
+    public partial class b4p
+    {
+        private string _btnsort_click()
+        {
+            string tmp = "";
+            try
+            {
+                double _i;
+
+
+                bool tmpvar = int.Parse(_table1.dataTable.Columns.Count.ToString(cul)).ToString(cul) == "0";
+                if (tmpvar)
+                {
+                    return "";
+                }
+                _cmbxsort.Items.Clear();
+                tmp = "0";
+                 _i = double.Parse(tmp, cul);
+                for (; _i <= _table1.dataTable.Columns.Count - 1; _i = _i + 1)
+                {
+                    double tmpvar1 = _i;
+                    tmp = tmpvar1.ToString(cul);
+                    _cmbxsort.Items.Add(_table1.TableStyles[0].GridColumnStyles[int.Parse(tmp, cul)].MappingName);
+                }
+                _cmbxsort.SelectedIndex = (int)(0);
+                _cmbxsortorder.SelectedIndex = (int)(0);
+                _panelsort.Refresh();
+                _panelsort.Visible = bool.Parse("true".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_btnsort_click");
+                return "";
+            }
+
+        }
+
+        private string _menusaveasth_click()
+        {
+            try
+            {
+                _savedialog1.Filter = "TXT Files|*.txt";
+                bool tmpvar = _savedialog1.ShowDialog() != DialogResult.Cancel;
+                if (tmpvar)
+                {
+                    var_thoughtfile = _savedialog1.FileName;
+                    _table2.SaveCSV(var_thoughtfile, "\t"[0], bool.Parse("false".ToLower(cul)));
+                    var_tosave = "false";
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_menusaveasth_click");
+                return "";
+            }
+
+        }
+
+        string _initializetable1()
+        {
+            string tmp = "";
+            try
+            {
+                double _i;
+                double Step17;
+
+                bool tmpvar = _table1.dataTable.Columns.Count > 0;
+                if (tmpvar)
+                {
+                    tmp = (_table1.dataTable.Columns.Count - 1).ToString(cul);
+                    Step17 = -1;
+                    _i = double.Parse(tmp, cul);
+                    for (; Step17 > 0 ? _i <= _table1.dataTable.Columns.Count - 1 : _i >= 0; _i = _i + Step17)
+                    {
+                        double tmpvar1 = _i;
+                        tmp = tmpvar1.ToString(cul);
+                        _table1.RemoveCol(_table1.TableStyles[0].GridColumnStyles[int.Parse(tmp, cul)].MappingName);
+                    }
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_initializetable1");
+                return "";
+            }
+        }
+
+        private string _menutreecollapse_click()
+        {
+            try
+            {
+                _tree.CollapseAll();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_menutreecollapse_click");
+                return "";
+            }
+
+        }
+
+        private string _ni_click()
+        {
+            try
+            {
+                _trppc.show();
+                _ni.Remove();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_ni_click");
+                return "";
+            }
+
+        }
+
+        private string _menuaboutth_click()
+        {
+            string tmp = "";
+            string var_version = "";
+            try
+            {
+                tmp = "ThinkingRock PPC Companion - Thoughts View";
+                var_version = "TRPPC " + var_versionnumber + ", 2008, Alex Sample";
+                MessageBox.Show(var_version, tmp, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1).ToString(cul);
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_menuaboutth_click");
+                return "";
+            }
+        }
+
+        string _quitaction()
+        {
+            string var_quest = "";
+            try
+            {
+                bool tmpvar = var_tosavena.ToLower(cul) == "true";
+                if (tmpvar)
+                {
+                    var_quest = ((int)MessageBox.Show("Your action list has changed. Do you want to save it?", "Save?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)).ToString(cul);
+                    tmpvar = CompareEqual(var_quest, "6");
+                    if (tmpvar)
+                    {
+                        _table1.SaveCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)));
+                    }
+                }
+                var_tosavena = "false";
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_quitaction");
+                return "";
+            }
+
+        }
+
+        private string _buttondelete_click()
+        {
+            string var_quest = "";
+            string var_element = "";
+            try
+            {
+                _previewth.Text = "";
+                var_actualrow = ((double)_table2.CurrentCell.RowNumber).ToString(cul);
+                var_element = (string)_table2.GetCell("Thoughts", (int)(double)(_table2.CurrentCell.RowNumber), true);
+                var_quest = ((int)MessageBox.Show("Are you sure that you want to delete the thought " + var_element + " ?", "Delete a thougth", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)).ToString(cul);
+                if (CompareEqual(var_quest, "6"))
+                {
+                    _table2.dataTable.DefaultView[int.Parse(var_actualrow, cul)].Delete();
+                    _table2.dataTable.AcceptChanges();
+                    var_tosave = "true";
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttondelete_click");
+                return "";
+            }
+        }
+
+        private string _menusortthto_click()
+        {
+            try
+            {
+                _table2.dataTable.DefaultView.Sort = "Topics ASC";
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_menusortthto_click");
+                return "";
+            }
+
+        }
+
+        private string _flb_resize()
+        {
+            try
+            {
+                _adjustscreen();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_flb_resize");
+                return "";
+            }
+        }
+
+        private string _menutreeexpand_click()
+        {
+            try
+            {
+                _tree.ExpandAll();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_menutreeexpand_click");
+                return "";
+            }
+
+        }
+
+        private string _buttonsetupcancel_click()
+        {
+            try
+            {
+                _table1.Visible = bool.Parse("true".ToLower(cul));
+                _panel1.Visible = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonsetupcancel_click");
+                return "";
+            }
+        }
+
+        string _fillcmbx(string var_combo)
+        {
+            string tmp = "";
+            try
+            {
+                double _i;
+
+                tmp = "0";
+                 _i = double.Parse(tmp, cul);
+                for (; _i <= ((Array)var_allfields).GetLength(0) - 1; _i = _i + 1)
+                {
+                    double tmpvar1 = _i;
+                    tmp = tmpvar1.ToString(cul);
+                    ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).Items.Add(((string[])this.var_allfields)[int.Parse(tmp, cul)] ?? "");
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_fillcmbx");
+                return "";
+            }
+        }
+
+        private string _buttonok_click()
+        {
+            string tmp = "";
+            string var_warn = "";
+            string var_string = "";
+            string var_string1 = "";
+            string var_string2 = "";
+            string var_string5 = "";
+            string var_string6 = "";
+            try
+            {
+                double _i;
+                double _j;
+
+                _clear_click();
+                var_string5 = "false";
+                tmp = "1";
+                 _i = double.Parse(tmp, cul);
+                for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
+                {
+                    double tmpvar1 = _i;
+                    tmp = tmpvar1.ToString(cul);
+                    var_string6 = "CBXField" + tmp;
+                    ((byte[])this.var_selectedfields)[int.Parse(tmp, cul) - 1] = (byte)(double)((CEnhancedCombo)htControls["_" + var_string6.ToLower(cul)]).SelectedIndex;
+
+                }
+                tmp = "0";
+                 _i = double.Parse(tmp, cul);
+                for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
+                {
+                    double tmpvar1 = _i;
+                    tmp = tmpvar1.ToString(cul);
+                    var_string1 = (int.Parse(tmp, cul) + 1).ToString(cul);
+                     _j = double.Parse(var_string1, cul);
+                    for (; _j <= int.Parse(var_nbcmbx, cul) - 1; _j = _j + 1)
+                    {
+                        double tmpvar2 = _j;
+                        var_string1 = tmpvar2.ToString(cul);
+                        bool tmpvar3 = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0") || !CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), ((byte[])var_selectedfields)[int.Parse(var_string1, cul)].ToString(cul));
+                        if (!tmpvar3)
+                        {
+                            var_string2 = "The following fields are identical, plase correct them and resubmit.";
+                            var_string = "    Field" + (int.Parse(tmp, cul) + 1).ToString(cul) + "  and  Field" + (int.Parse(var_string1, cul) + 1).ToString(cul) + ": Both fields point to -> " + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
+                            var_warn = "Redundant fields found";
+
+                            MessageBox.Show(var_string2 + "\r\n" + var_string, var_warn, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1).ToString(cul);
+                            var_string5 = "true";
+                            break;
+                        }
+                    }
+                }
+                bool tmpvar4 = (!bool.Parse(var_string5.ToLower(cul)));
+                bool tmpvar = ((tmpvar4).ToString(cul).ToLower(cul).ToLower(cul) == "true");
+                if (tmpvar)
+                {
+                    tmpvar = (_checkdefault.Checked.ToString(cul).ToLower(cul).ToLower(cul) == "true");
+                    if (tmpvar)
+                    {
+                        this.var_fieldsfilename = "Fields.ini";
+                        _writefields();
+                        _panel1.Visible = bool.Parse("false".ToLower(cul));
+                        _clear_click();
+                        _initializetable1();
+                        _table1.LoadCSV(this.var_fieldsfilename, ";"[0], bool.Parse("true".ToLower(cul)), bool.Parse("true".ToLower(cul)));
+                        _csv_click();
+                    }
+                    else
+                    {
+                        _clear_click();
+                        _initializetable1();
+                        tmp = "0";
+                         _i = double.Parse(tmp, cul);
+                        for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
+                        {
+                            double tmpvar1 = _i;
+                            tmp = tmpvar1.ToString(cul);
+                            tmpvar = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0");
+                            if (!tmpvar)
+                            {
+                                _table1.AddCol(typeof(System.String), ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]] ?? "", 100, false);
+                            }
+                        }
+                    }
+                    _preview.Text = "";
+                    _table1.Visible = bool.Parse("true".ToLower(cul));
+                    _panel1.Visible = bool.Parse("false".ToLower(cul));
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonok_click");
+                return "";
+            }
+        }
+
+        private string _help_click()
+        {
+            try
+            {
+                Other.Shell("help.html", "");
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_help_click");
+                return "";
+            }
+        }
+
+        private string _buttonfiltercancel_click()
+        {
+            try
+            {
+                _panelfilter.Visible = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonfiltercancel_click");
+                return "";
+            }
+        }
+
+        private string _cmbxtopic_selectionchanged(string var_index, string var_value)
+        {
+
+            try
+            {
+                _tbxtopic.Text = this._cmbxtopic.Text;
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_cmbxtopic_selectionchanged");
+                return "";
+            }
+        }
+
+        private string _tbxthought_lostfocus()
+        {
+            try
+            {
+                this.inputPanel.Enabled = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_tbxthought_lostfocus");
+                return "";
+            }
+        }
+
+        private string _fileminimize_click()
+        {
+            try
+            {
+                _quit();
+                _ni.Add();
+                _hardware1.ShowTodayScreen();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_fileminimize_click");
+                return "";
+            }
+        }
+
+        private string _buttonfilter_click()
+        {
+            try
+            {
+                bool tmpvar = _txtfilter.Text == "";
+                if (tmpvar)
+                {
+                    _table1.dataTable.DefaultView.RowFilter = "";
+                }
+                else
+                {
+                    tmpvar = _chklike.Checked.ToString(cul).ToLower(cul) == "true";
+                    if (tmpvar)
+                    {
+                        _table1.dataTable.DefaultView.RowFilter = _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + " = '" + _txtfilter.Text.Replace("'", "''") + "'";
+                    }
+                    else
+                    {
+                        _table1.dataTable.DefaultView.RowFilter = _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + " LIKE '*" + _txtfilter.Text.Replace("'", "''") + "*'";
+                    }
+                }
+                _preview.Text = "";
+                _panelfilter.Visible = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonfilter_click");
+                return "";
+            }
+        }
+
+        string _writefields()
+        {
+            string var_tempfields = "";
+            string var_sep = "";
+            string tmp = "";
+            try
+            {
+                double _i;
+
+                var_sep = ";";
+                var_tempfields = ((string[])this.var_allfields)[((byte[])var_selectedfields)[0]] ?? "";
+                tmp = "1";
+                 _i = double.Parse(tmp, cul);
+                for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
+                {
+                    double tmpvar1 = _i;
+                    tmp = tmpvar1.ToString(cul);
+                    bool tmpvar = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0");
+                    if (!tmpvar)
+                    {
+                        var_tempfields = var_tempfields + var_sep + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
+                    }
+                }
+
+                htStreams.Add("file", new CStreamWriter(System.IO.Path.Combine(this.b4pdir, this.var_fieldsfilename), false, Encoding.ASCII));
+                ((System.IO.StreamWriter)htStreams["file"]).WriteLine(var_tempfields);
+
+                bool tmpvar2 = (htStreams.Contains("file"));
+                if (tmpvar2)
+                {
+                    ((IStream)htStreams["file"]).Close();
+                    htStreams.Remove("file");
+                    GC.Collect();
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_writefields");
+                return "";
+            }
+        }
+
+        private string _buttonthoughtsubmit_click()
+        {
+            try
+            {
+                _table2.AddRow(new object[] { this._tbxthought.Text, this._tbxtopic.Text });
+                if (var_updateth.ToLower(cul) == "true")
+                {
+                    _table2.dataTable.DefaultView[int.Parse(var_actualrow, cul)].Delete();
+                    _table2.dataTable.AcceptChanges();
+                }
+                var_updateth = "false";
+                var_tosave = "true";
+                _panelthought.Visible = bool.Parse("false".ToLower(cul));
+                _adjustscreen();
+                _panel3.Visible = bool.Parse("true".ToLower(cul));
+                _tbxthought.Text = "";
+                _tbxtopic.Text = "";
+                _menusaveth_click();
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonthoughtsubmit_click");
+                return "";
+            }
+        }
+
+        private string _setup_click()
+        {
+            string tmp = "";
+            string var_filter = "";
+            try
+            {
+                double _i;
+
+
+                bool tmpvar = Screen.PrimaryScreen.Bounds.Width > Screen.PrimaryScreen.Bounds.Height - 52;
+                if (tmpvar)
+                {
+                    MessageBox.Show("Setup screen cannot be used in Landscape mode\r\nPlease switch your PDA to portrait mode and restart the program", "", MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1).ToString(cul);
+                }
+                else
+                {
+                    _table1.Visible = bool.Parse("false".ToLower(cul));
+                    tmp = "1";
+                     _i = double.Parse(tmp, cul);
+                    for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
+                    {
+                        double tmpvar1 = _i;
+                        tmp = tmpvar1.ToString(cul);
+                        var_filter = "CBXField" + tmp;
+                        _fillcmbx(((IEnhancedControl)htControls["_" + var_filter.ToLower(cul)]).propName.Substring(1, ((IEnhancedControl)htControls["_" + var_filter.ToLower(cul)]).propName.Length - 1));
+                        ((CEnhancedCombo)htControls["_" + var_filter.ToLower(cul)]).SelectedIndex = (int)(0);
+                    }
+                    _panel1.Visible = bool.Parse("true".ToLower(cul));
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_setup_click");
+                return "";
+            }
+        }
+
+        private string _txtfilter_lostfocus()
+        {
+            try
+            {
+                this.inputPanel.Enabled = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_txtfilter_lostfocus");
+                return "";
+            }
+        }
+
+        private string _csv_click()
+        {
+            string var_msg = "";
+            try
+            {
+                _quitaction();
+                _preview.Text = "";
+                _opendialog1.Filter = "CSV Files|*.txt";
+
+                bool tmpvar = _opendialog1.ShowDialog() != DialogResult.Cancel;
+                if (tmpvar)
+                {
+                    var_actionfile = _opendialog1.FileName;
+                    _table1.LoadCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)), bool.Parse("false".ToLower(cul)));
+                    var_msg = _table1.dataTable.DefaultView.Count.ToString(cul);
+                    MessageBox.Show(var_msg + " Actions imported", "Next actions number", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1).ToString(cul);
+                    _adjustscreen();
+                    _table1.Visible = bool.Parse("true".ToLower(cul));
+                }
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_csv_click");
+                return "";
+            }
+
+        }
+
+        private string _buttonsortcancel_click()
+        {
+            try
+            {
+                _panelsort.Visible = bool.Parse("false".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonsortcancel_click");
+                return "";
+            }
+        }
+
+        private string _buttonthoughtcancel_click()
+        {
+            try
+            {
+                _panelthought.Visible = bool.Parse("false".ToLower(cul));
+                _adjustscreen();
+                _panel3.Visible = bool.Parse("true".ToLower(cul));
+                return "";
+            }
+            catch (Exception e)
+            {
+                ShowError(e, "_buttonthoughtcancel_click");
+                return "";
+            }
+        }
+    }
+}
