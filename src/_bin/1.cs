@@ -16,7 +16,7 @@ using System.Resources;
 /// <summary>
 /// Main Class
 /// </summary>
-public partial class b4p {    
+public partial class b4p : Runtime {    
 	
 	//frame variables
 	public CEnhancedForm mainForm=null;
@@ -228,7 +228,7 @@ public partial class b4p {
 		private CEnhancedMenu _menutreebycontext =null;
 		private CEnhancedMenu _menutreebyproject =null;
 		private CEnhancedMenu _menutreebytopic =null;
-		private Hardware _hardware1 =null;
+		private global::Hardware.Hardware _hardware1 =null;
 		private NotifyIconNS.NotifyIcon _ni =null;
 		private global::TreeView.Node _node2 =null;
 		private global::TreeView.Node _node1 =null;
@@ -274,9 +274,9 @@ public partial class b4p {
 				
 				cPPC = "true";
 				
-				if (b4pdir.StartsWith("file:\\"))
+				if (b4pdir.StartsWith("file:"))
 				{
-					b4pdir = b4pdir.Remove(0, 6);					
+					b4pdir = b4pdir.Remove(0, 5).TrimStart('\\');					
 					if (Environment.OSVersion.Platform != PlatformID.WinCE )
 						cPPC = "false";
 				}
@@ -528,7 +528,7 @@ public partial class b4p {
 					_flb.MinimizeBox = bool.Parse("true".ToLower(cul));
 					//St _hardware1 remove
 					htControls.Remove("_hardware1");
-					_hardware1 = new Hardware();
+					_hardware1 = new global::Hardware.Hardware();
 					htControls.Add("_hardware1",_hardware1);
 					if(!CEnhancedObject.htShemotAzamim.Contains(_hardware1)) CEnhancedObject.htShemotAzamim.Add(_hardware1, "_hardware1");
 					//St _tree remove

@@ -3,7 +3,7 @@ using System.Drawing;
 
 using System.Windows.Forms;
 using Hardware;
-using NotifyIcon;
+using NotifyIconNS;
 using Dbasic.EnhancedControls;
 using Microsoft.WindowsCE.Forms;
 
