@@ -264,6 +264,7 @@ namespace Dbasic
             {
                 double _i;
 
+                ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).Items.Clear();
                 tmp = "0";
                  _i = double.Parse(tmp, cul);
                 for (; _i <= ((Array)var_allfields).GetLength(0) - 1; _i = _i + 1)
@@ -295,7 +296,6 @@ namespace Dbasic
                 double _i;
                 double _j;
 
-                _clear_click();
                 var_string5 = "false";
                 tmp = "1";
                  _i = double.Parse(tmp, cul);
@@ -464,11 +464,11 @@ namespace Dbasic
                     tmpvar = _chklike.Checked.ToString(cul).ToLower(cul) == "true";
                     if (tmpvar)
                     {
-                        _table1.dataTable.DefaultView.RowFilter = _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + " = '" + _txtfilter.Text.Replace("'", "''") + "'";
+                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + "] = '" + _txtfilter.Text.Replace("'", "''") + "'";
                     }
                     else
                     {
-                        _table1.dataTable.DefaultView.RowFilter = _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + " LIKE '*" + _txtfilter.Text.Replace("'", "''") + "*'";
+                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + "] LIKE '*" + _txtfilter.Text.Replace("'", "''") + "*'";
                     }
                 }
                 _preview.Text = "";

@@ -21,6 +21,7 @@ public class Program : IDisposable
 	public const string ThoughtsFile = @"\My Documents\TRThoughts.txt";
 	public b4p App;
 	private Thread thread;
+	private IAsyncResult running;
 
 	// Lays out the program's files: name -> content, a name under ActionsDir for an action file; null content for none.
 	public static void Files(params string[] nameAndContent)
@@ -50,6 +51,13 @@ public class Program : IDisposable
 		thread.SetApartmentState(ApartmentState.STA);
 		thread.Start();
 		Until(() => Dialog() != null || (App.mainForm != null && App.mainForm.Visible));
+		if (Dialog() == null) Until(() => On(() => Shown(App.mainForm)));
+	}
+
+	// Whether the control and its visible children have their windows (Mono makes some of them late).
+	private static bool Shown(Control control)
+	{
+		return control.IsHandleCreated && control.Controls.Cast<Control>().All(c => !c.Visible || Shown(c));
 	}
 
 	public T Control<T>(string name)
@@ -76,14 +84,22 @@ public class Program : IDisposable
 	// Runs a sub on the program's UI thread, clicking in turn the dialog buttons named by answers, and returns the dialogs' texts.
 	public string Run(string sub, params string[] answers)
 	{
-		return RunWith(sub, new string[0], answers);
+		return Do(() => App.RunSub(sub), answers);
 	}
 
-	public string RunWith(string sub, string[] args, params string[] answers)
+	// Clicks a menu or a button of the program, as a user does, and answers its dialogs.
+	public string Click(string name, params string[] answers)
 	{
-		IAsyncResult done = App.mainForm.BeginInvoke(new Func<string>(() => App.RunSub(sub, args)));
+		return Do(() => { object control = App.htControls[name]; if (control is MenuItem) ((MenuItem)control).PerformClick(); else ((Button)control).PerformClick(); }, answers);
+	}
+
+	public string Do(Action act, params string[] answers)
+	{
+		IAsyncResult done = running = App.mainForm.BeginInvoke(act);
 		string said = Answer(answers);
-		Until(() => done.IsCompleted);
+		Until(() => done.IsCompleted || Dialog() != null);
+		Form unexpected = Dialog();
+		if (!done.IsCompleted) throw new InvalidOperationException("unexpected dialog: " + unexpected.Invoke(new Func<string>(() => Texts(unexpected))));
 		App.mainForm.EndInvoke(done);
 		return said;
 	}
@@ -157,6 +173,13 @@ public class Program : IDisposable
 
 	public void Dispose()
 	{
+		App.quitFlag = true;
+		for (Form dialog = Dialog(); dialog != null; dialog = Dialog())
+		{
+			dialog.Invoke(new Action(dialog.Close));
+			Until(() => !dialog.Visible);
+		}
+		if (running != null) Until(() => running.IsCompleted);
 		if (!Ended && App.mainForm != null) App.mainForm.BeginInvoke(new Action(() => { App.quitFlag = true; App.mainForm.Close(); }));
 		thread.Join(20000);
 	}
