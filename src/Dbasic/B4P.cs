@@ -90,6 +90,7 @@ namespace Dbasic
 							if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0], (int)(var_i), true))
 							{
 								var_gonext = "false";
+								break;
 							}
 							var_j = var_j + 1;
 						}
@@ -105,6 +106,7 @@ namespace Dbasic
 							if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1], (int)(var_i), true))
 							{
 								var_gonext = "false";
+								break;
 							}
 							var_k = var_k + 1;
 						}
@@ -122,6 +124,7 @@ namespace Dbasic
 								if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[2], (int)(var_i), true))
 								{
 									var_gonext = "false";
+									break;
 								}
 								var_l = var_l + 1;
 							}
@@ -140,6 +143,7 @@ namespace Dbasic
 								if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[3], (int)(var_i), true))
 								{
 									var_gonext = "false";
+									break;
 								}
 								var_l = var_l + 1;
 							}

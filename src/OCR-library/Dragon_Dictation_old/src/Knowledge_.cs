@@ -38,6 +38,7 @@ namespace Dbasic
 							if ((_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
 							{
 								var_isnew = "false";
+								break;
 							}
 							var_j = ((System.Double.Parse(var_j, cul)) + (1)).ToString(cul);
 						}
@@ -53,6 +54,7 @@ namespace Dbasic
 							if ((_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
 							{
 								var_isnew = "false";
+								break;
 							}
 							var_j = ((System.Double.Parse(var_j, cul)) + (1)).ToString(cul);
 						}
