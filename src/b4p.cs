@@ -529,12 +529,12 @@ namespace Dbasic
         {
             try
             {
-                _table2.AddRow(new object[] { this._tbxthought.Text, this._tbxtopic.Text });
                 if (var_updateth.ToLower(cul) == "true")
                 {
                     _table2.dataTable.DefaultView[int.Parse(var_actualrow, cul)].Delete();
                     _table2.dataTable.AcceptChanges();
                 }
+                _table2.AddRow(new object[] { this._tbxthought.Text, this._tbxtopic.Text });
                 var_updateth = "false";
                 var_tosave = "true";
                 _panelthought.Visible = bool.Parse("false".ToLower(cul));

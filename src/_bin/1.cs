@@ -378,6 +378,7 @@ public partial class b4p : Runtime {
 				this._filltopics();
 				//St labelth Text= Insert a new thought
 				_labelth.Text ="Insert a new thought";
+				var_updateth = "false";
 				//St adjustscreen
 				this._adjustscreen();
 				//St panelthought Visible= true
