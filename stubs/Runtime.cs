@@ -79,11 +79,10 @@ namespace Dbasic
 			this.program = program;
 		}
 
+		// Opens the file with the system's handler (xdg-open; Mono's shell execute does not); the program passes no arguments.
 		public void Shell(string file, string args)
 		{
-			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(program.b4pdir, file), args);
-			info.UseShellExecute = true;
-			Process.Start(info);
+			Process.Start("xdg-open", "\"" + Path.Combine(program.b4pdir, file) + "\"");
 		}
 
 		public int FileSearch(string listName, string folder, string pattern)
