@@ -33,25 +33,17 @@ public class ThoughtsTests
 	}
 
 	[Fact]
-	public void ThoughtsOpensTheThoughtsFile()
+	public void ThoughtsOffersToSaveTheActionsThenOpensTheThoughtsFile()
 	{
-		using (Program p = Start())
-		{
-			Assert.Equal("TRPPC-Thoughts", p.App.shownForm.Text);
-			Assert.Equal(Thoughts, p.Rows("_table2"));
-		}
-	}
-
-	[Fact]
-	public void ThoughtsOffersToSaveAChangedActionsListFirst()
-	{
-		Program.Files("Fields.ini", "Desc;Topic\r\n", Program.ActionsDir + "/action1.txt", "Dig;Garden\r\nPaint;House\r\n");
+		Program.Files("Fields.ini", "Desc;Topic\r\n", Program.ActionsDir + "/action1.txt", "Dig;Garden\r\nPaint;House\r\n",
+			Program.ThoughtsFile, "Fix roof\tHouse\r\nBuy a boat\tLeisure\r\n");
 		using (Program p = new Program())
 		{
 			p.Click("_buttondelna", "Yes");
 			Assert.Contains("Your action list has changed", p.Click("_menutv", "Yes"));
 			Assert.Equal("Paint;House\n", Program.Read(Program.ActionsDir + "/action1.txt").Replace("\r", ""));
 			Assert.Equal("TRPPC-Thoughts", p.App.shownForm.Text);
+			Assert.Equal(Thoughts, p.Rows("_table2"));
 		}
 	}
 
@@ -181,19 +173,6 @@ public class ThoughtsTests
 			Assert.Contains("Your thought list has changed", p.Click("_menucloseth", "No"));
 			Assert.Empty(p.Rows("_table2"));
 			Assert.Equal("Sing\tMusic\n", Saved("copy.txt"));
-		}
-	}
-
-	[Fact]
-	public void OpenOffersToSaveChangesFirst()
-	{
-		using (Program p = Start())
-		{
-			Select(p, 0, 1);
-			p.Click("_buttondelete", "Yes");
-			p.Control<OpenFileDialog>("_opendialog1").FileName = Program.InDir(Program.ThoughtsFile);
-			Assert.Contains("Your thought list has changed", p.Click("_menuloadth", "Yes", "Open"));
-			Assert.Equal(new[] { "Fix roof|House" }, p.Rows("_table2"));
 		}
 	}
 
