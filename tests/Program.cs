@@ -1,7 +1,6 @@
 // The test harness: starts the real program as Main does, on its own STA thread, runs its subs on its UI thread
 // through htSubs, reads and sets its controls through htControls, and answers its dialogs.
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +22,7 @@ public class Program : IDisposable
 	private Thread thread;
 	private IAsyncResult running;
 
-	// Lays out the program's files: name -> content, a name under ActionsDir for an action file; null content for none.
+	// Lays out the program's files afresh in its folder: pairs of a name (ActionsDir + "/action1.txt" for an action file) and its content.
 	public static void Files(params string[] nameAndContent)
 	{
 		foreach (string file in Directory.GetFiles(Dir, "*.txt").Concat(Directory.GetFiles(Dir, "*.ini")).Concat(Directory.GetFiles(Dir, "*.xml"))) File.Delete(file);
@@ -180,7 +179,7 @@ public class Program : IDisposable
 			Until(() => !dialog.Visible);
 		}
 		if (running != null) Until(() => running.IsCompleted);
-		if (!Ended && App.mainForm != null) App.mainForm.BeginInvoke(new Action(() => { App.quitFlag = true; App.mainForm.Close(); }));
+		if (!Ended && App.mainForm != null) App.mainForm.BeginInvoke(new Action(App.mainForm.Close));
 		thread.Join(20000);
 	}
 }
