@@ -65,7 +65,7 @@ namespace Dbasic.EnhancedControls
 		{
 			if (program.mainForm == null) program.mainForm = this;
 			program.shownForm = this;
-			if (!Application.MessageLoop) return;
+			if (!program.mainForm.IsHandleCreated) return;
 			Show();
 			WindowState = FormWindowState.Normal;
 			BringToFront();

@@ -43,6 +43,7 @@ public class ThoughtsTests
 			Assert.Contains("Your action list has changed", p.Click("_menutv", "Yes"));
 			Assert.Equal("Paint;House\n", Program.Read(Program.ActionsDir + "/action1.txt").Replace("\r", ""));
 			Assert.Equal("TRPPC-Thoughts", p.App.shownForm.Text);
+			Assert.True(p.On(() => p.App.shownForm.Visible));
 			Assert.Equal(Thoughts, p.Rows("_table2"));
 		}
 	}

@@ -100,7 +100,9 @@ public class TreeTests
 	{
 		using (Program p = Start())
 		{
+			p.Click("_buttondelna", "No");
 			p.Click("_menuact2tree");
+			Assert.True(p.On(() => p.App.shownForm.Visible));
 			p.Click("_menutr2action");
 			Assert.Equal("Thinking Rock PPC", p.App.shownForm.Text);
 		}
