@@ -242,7 +242,10 @@ namespace Dbasic.EnhancedControls
 		}
 	}
 
-	// A grid over dataTable.DefaultView, with one table style that maps the columns.
+	// A grid over dataTable.DefaultView, with one table style that maps the columns. The grid binds again at each
+	// change of the view, before Mono's CurrencyManager moves it to a row that it has not made yet (a first row);
+	// a column's style comes before its column, so that binding takes it in; a removed style takes its edit box
+	// off the grid, where Mono leaves it (hidden with the grid, it shows the old cell's text when the grid shows again).
 	public class CEnhancedTable : DataGrid, IEnhancedControl
 	{
 		private b4p program;
@@ -257,6 +260,7 @@ namespace Dbasic.EnhancedControls
 			DataGridTableStyle style = new DataGridTableStyle();
 			style.MappingName = name;
 			TableStyles.Add(style);
+			dataTable.DefaultView.ListChanged += delegate { DataSource = null; DataSource = dataTable.DefaultView; };
 			DataSource = dataTable.DefaultView;
 		}
 
@@ -279,16 +283,17 @@ namespace Dbasic.EnhancedControls
 
 		public void AddCol(Type type, string colName, int width, bool computed)
 		{
-			dataTable.Columns.Add(colName, type);
 			DataGridTextBoxColumn column = new DataGridTextBoxColumn();
 			column.MappingName = colName;
 			column.HeaderText = colName;
 			column.Width = width;
 			TableStyles[0].GridColumnStyles.Add(column);
+			dataTable.Columns.Add(colName, type);
 		}
 
 		public void RemoveCol(string colName)
 		{
+			Controls.Remove(((DataGridTextBoxColumn)TableStyles[0].GridColumnStyles[colName]).TextBox);
 			TableStyles[0].GridColumnStyles.Remove(TableStyles[0].GridColumnStyles[colName]);
 			dataTable.Columns.Remove(colName);
 		}

@@ -58,6 +58,7 @@ public class ActionsTests
 			Choose(p, 1, 0, 8);
 			p.Click("_buttonok");
 			Assert.Equal(new[] { "Desc", "Topic" }, p.Columns("_table1"));
+			Assert.Equal(2, p.On(() => p.Table("_table1").VisibleColumnCount));
 			Assert.True(Visible(p, "_table1"));
 			Assert.False(Visible(p, "_panel1"));
 			Assert.Equal("Desc;Context;Project\r\n", Program.Read("Fields.ini"));
@@ -69,6 +70,7 @@ public class ActionsTests
 	{
 		using (Program p = Start())
 		{
+			Select(p, "_table1", 0, 0);
 			p.Click("_setup");
 			Choose(p, 1, 8);
 			p.On(() => p.Control<CEnhancedCheckBox>("_checkdefault").Checked = true);
@@ -78,6 +80,8 @@ public class ActionsTests
 			Assert.Equal("Desc;Topic", Program.Read("Fields.ini").Trim());
 			Assert.Equal(new[] { "Desc", "Topic" }, p.Columns("_table1"));
 			Assert.Equal(new[] { "Read book|Leisure" }, p.Rows("_table1"));
+			Assert.Equal(p.On(() => p.Table("_table1").TableStyles[0].GridColumnStyles[1].Width), p.On(() => p.Table("_table1").GetCellBounds(0, 1).Width));
+			Assert.DoesNotContain("Call Bob", p.On(() => p.Table("_table1").Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text).ToArray()));
 		}
 	}
 

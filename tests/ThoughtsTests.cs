@@ -78,6 +78,7 @@ public class ThoughtsTests
 			p.Control<SaveFileDialog>("_savedialog1").FileName = Program.InDir("mine.txt");
 			Assert.Contains("Please select a file name", p.Click("_buttonthoughtsubmit", "OK", "Save"));
 			Assert.Equal("Call Ann\tPeople\n", Saved("mine.txt"));
+			Assert.Equal(1, p.On(() => p.Table("_table2").VisibleRowCount));
 		}
 	}
 
