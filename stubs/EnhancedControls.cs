@@ -294,6 +294,8 @@ namespace Dbasic.EnhancedControls
 		public void RemoveCol(string colName)
 		{
 			Controls.Remove(((DataGridTextBoxColumn)TableStyles[0].GridColumnStyles[colName]).TextBox);
+			if (dataTable.DefaultView.Sort.Contains(colName)) dataTable.DefaultView.Sort = "";
+			if (dataTable.DefaultView.RowFilter.Contains(colName)) dataTable.DefaultView.RowFilter = "";
 			TableStyles[0].GridColumnStyles.Remove(TableStyles[0].GridColumnStyles[colName]);
 			dataTable.Columns.Remove(colName);
 		}

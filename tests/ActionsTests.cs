@@ -70,16 +70,19 @@ public class ActionsTests
 	{
 		using (Program p = Start())
 		{
+			Filter(p, 2, "arde", false);
+			p.Click("_btnsort");
+			p.Click("_buttonsort");
 			Select(p, "_table1", 0, 0);
 			p.Click("_setup");
 			Choose(p, 1, 8);
 			p.On(() => p.Control<CEnhancedCheckBox>("_checkdefault").Checked = true);
-			File.WriteAllText(Program.InDir("topics.txt"), "Read book;Leisure\r\n");
+			File.WriteAllText(Program.InDir("topics.txt"), "Read book;Leisure\r\nPay bills;Home\r\n");
 			p.Control<OpenFileDialog>("_opendialog1").FileName = Program.InDir("topics.txt");
-			Assert.Contains("1 Actions imported", p.Click("_buttonok", "Open", "OK"));
+			Assert.Contains("2 Actions imported", p.Click("_buttonok", "Open", "OK"));
 			Assert.Equal("Desc;Topic", Program.Read("Fields.ini").Trim());
 			Assert.Equal(new[] { "Desc", "Topic" }, p.Columns("_table1"));
-			Assert.Equal(new[] { "Read book|Leisure" }, p.Rows("_table1"));
+			Assert.Equal(new[] { "Read book|Leisure", "Pay bills|Home" }, p.Rows("_table1"));
 			Assert.Equal(p.On(() => p.Table("_table1").TableStyles[0].GridColumnStyles[1].Width), p.On(() => p.Table("_table1").GetCellBounds(0, 1).Width));
 			Assert.DoesNotContain("Call Bob", p.On(() => p.Table("_table1").Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text).ToArray()));
 		}
