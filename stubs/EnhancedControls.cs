@@ -257,6 +257,7 @@ namespace Dbasic.EnhancedControls
 			this.program = (b4p)program;
 			ReadOnly = true;
 			dataTable = new DataTable(name);
+			dataTable.DefaultView.AllowNew = false;
 			DataGridTableStyle style = new DataGridTableStyle();
 			style.MappingName = name;
 			TableStyles.Add(style);

@@ -168,6 +168,7 @@ public class ActionsTests
 			Assert.False(Visible(p, "_panelfilter"));
 			Filter(p, 2, "arde", true);
 			Assert.Empty(p.Rows("_table1"));
+			p.On(() => { p.Control<Button>("_btnfilter").Focus(); p.Table("_table1").Focus(); }); // a tap on the empty list, as after one on a button
 			Filter(p, 2, "Home", true);
 			Assert.Equal(new[] { "Buy milk|@shop|Home" }, p.Rows("_table1"));
 			Filter(p, 2, "", true);
