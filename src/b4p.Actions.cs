@@ -74,15 +74,15 @@ namespace Dbasic
             try
             {
                 double _i;
-                double Step17;
+                double _step;
 
                 bool tmpvar = _table1.dataTable.Columns.Count > 0;
                 if (tmpvar)
                 {
                     tmp = (_table1.dataTable.Columns.Count - 1).ToString(cul);
-                    Step17 = -1;
+                    _step = -1;
                     _i = double.Parse(tmp, cul);
-                    for (; Step17 > 0 ? _i <= _table1.dataTable.Columns.Count - 1 : _i >= 0; _i = _i + Step17)
+                    for (; _step > 0 ? _i <= _table1.dataTable.Columns.Count - 1 : _i >= 0; _i = _i + _step)
                     {
                         double tmpvar1 = _i;
                         tmp = tmpvar1.ToString(cul);
@@ -286,25 +286,25 @@ namespace Dbasic
         {
             string tmp = "";
             string var_warn = "";
-            string var_string = "";
-            string var_string1 = "";
-            string var_string2 = "";
-            string var_string5 = "";
-            string var_string6 = "";
+            string var_fields = "";
+            string var_j = "";
+            string var_message = "";
+            string var_redundant = "";
+            string var_combo = "";
             try
             {
                 double _i;
                 double _j;
 
-                var_string5 = "false";
+                var_redundant = "false";
                 tmp = "1";
                  _i = double.Parse(tmp, cul);
                 for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
                 {
                     double tmpvar1 = _i;
                     tmp = tmpvar1.ToString(cul);
-                    var_string6 = "CBXField" + tmp;
-                    ((byte[])this.var_selectedfields)[int.Parse(tmp, cul) - 1] = (byte)(double)((CEnhancedCombo)htControls["_" + var_string6.ToLower(cul)]).SelectedIndex;
+                    var_combo = "CBXField" + tmp;
+                    ((byte[])this.var_selectedfields)[int.Parse(tmp, cul) - 1] = (byte)(double)((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex;
 
                 }
                 tmp = "0";
@@ -313,26 +313,26 @@ namespace Dbasic
                 {
                     double tmpvar1 = _i;
                     tmp = tmpvar1.ToString(cul);
-                    var_string1 = (int.Parse(tmp, cul) + 1).ToString(cul);
-                     _j = double.Parse(var_string1, cul);
+                    var_j = (int.Parse(tmp, cul) + 1).ToString(cul);
+                     _j = double.Parse(var_j, cul);
                     for (; _j <= int.Parse(var_nbcmbx, cul) - 1; _j = _j + 1)
                     {
                         double tmpvar2 = _j;
-                        var_string1 = tmpvar2.ToString(cul);
-                        bool tmpvar3 = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0") || !CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), ((byte[])var_selectedfields)[int.Parse(var_string1, cul)].ToString(cul));
+                        var_j = tmpvar2.ToString(cul);
+                        bool tmpvar3 = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0") || !CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), ((byte[])var_selectedfields)[int.Parse(var_j, cul)].ToString(cul));
                         if (!tmpvar3)
                         {
-                            var_string2 = "The following fields are identical, plase correct them and resubmit.";
-                            var_string = "    Field" + (int.Parse(tmp, cul) + 1).ToString(cul) + "  and  Field" + (int.Parse(var_string1, cul) + 1).ToString(cul) + ": Both fields point to -> " + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
+                            var_message = "The following fields are identical, plase correct them and resubmit.";
+                            var_fields = "    Field" + (int.Parse(tmp, cul) + 1).ToString(cul) + "  and  Field" + (int.Parse(var_j, cul) + 1).ToString(cul) + ": Both fields point to -> " + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
                             var_warn = "Redundant fields found";
 
-                            MessageBox.Show(var_string2 + "\r\n" + var_string, var_warn, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1).ToString(cul);
-                            var_string5 = "true";
+                            MessageBox.Show(var_message + "\r\n" + var_fields, var_warn, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1).ToString(cul);
+                            var_redundant = "true";
                             break;
                         }
                     }
                 }
-                bool tmpvar4 = (!bool.Parse(var_string5.ToLower(cul)));
+                bool tmpvar4 = (!bool.Parse(var_redundant.ToLower(cul)));
                 bool tmpvar = ((tmpvar4).ToString(cul).ToLower(cul).ToLower(cul) == "true");
                 if (tmpvar)
                 {
@@ -555,7 +555,7 @@ namespace Dbasic
         private string _setup_click()
         {
             string tmp = "";
-            string var_filter = "";
+            string var_combo = "";
             try
             {
                 double _i;
@@ -575,9 +575,9 @@ namespace Dbasic
                     {
                         double tmpvar1 = _i;
                         tmp = tmpvar1.ToString(cul);
-                        var_filter = "CBXField" + tmp;
-                        _fillcmbx(((IEnhancedControl)htControls["_" + var_filter.ToLower(cul)]).propName.Substring(1, ((IEnhancedControl)htControls["_" + var_filter.ToLower(cul)]).propName.Length - 1));
-                        ((CEnhancedCombo)htControls["_" + var_filter.ToLower(cul)]).SelectedIndex = (int)(0);
+                        var_combo = "CBXField" + tmp;
+                        _fillcmbx(((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Substring(1, ((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Length - 1));
+                        ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex = (int)(0);
                     }
                     _panel1.Visible = bool.Parse("true".ToLower(cul));
                 }

@@ -16,7 +16,7 @@ namespace Dbasic
 				string iIdx = "";
 				string spacer = "";
 				string halfwidth = "";
-				string newheight = "";
+				string colwidth = "";
 				string labelheight = "";
 				string headingheight = "";
 				string tmpheight = "";
@@ -190,12 +190,12 @@ namespace Dbasic
 					_table1.Top = (int)(_preview.Top + _preview.Height + (top == ""?0:Double.Parse(top ,cul)));
 					_table1.Height = (int)((windowheight == ""?0:Double.Parse(windowheight ,cul)) - ((objheight == ""?0:Double.Parse(objheight ,cul)) + _preview.Height + 3 * (top == ""?0:Double.Parse(top ,cul)) + (spacer == ""?0:Double.Parse(spacer ,cul))));
 
-					newheight = Math.Round((_table1.Width - (headingheight == ""?0:Double.Parse(headingheight ,cul)))/_table1.dataTable.Columns.Count, 0).ToString(cul);
+					colwidth = Math.Round((_table1.Width - (headingheight == ""?0:Double.Parse(headingheight ,cul)))/_table1.dataTable.Columns.Count, 0).ToString(cul);
 
 					iIdx = "0";
 					while (Double.Parse(iIdx ,cul) <= (_table1.dataTable.Columns.Count) - 1)
 					{
-						_table1.TableStyles[0].GridColumnStyles[_table1.TableStyles[0].GridColumnStyles[(int)(iIdx == ""?0:Double.Parse(iIdx ,cul))].MappingName].Width = (int)(newheight == ""?0:Double.Parse(newheight ,cul));
+						_table1.TableStyles[0].GridColumnStyles[_table1.TableStyles[0].GridColumnStyles[(int)(iIdx == ""?0:Double.Parse(iIdx ,cul))].MappingName].Width = (int)(colwidth == ""?0:Double.Parse(colwidth ,cul));
 						iIdx = (Double.Parse(iIdx ,cul) + 1).ToString(cul);
 					}
 
@@ -408,12 +408,12 @@ namespace Dbasic
 					_table2.Left = (int)(top == ""?0:Double.Parse(top ,cul));
 					_table2.Width = (int)(_panel3.Width - 2 * _table2.Left);
 
-					newheight = Math.Round((_table2.Width - (headingheight == ""?0:Double.Parse(headingheight ,cul)))/_table2.dataTable.Columns.Count, 0).ToString(cul);
+					colwidth = Math.Round((_table2.Width - (headingheight == ""?0:Double.Parse(headingheight ,cul)))/_table2.dataTable.Columns.Count, 0).ToString(cul);
 
 					iIdx = "0";
 					while (Double.Parse(iIdx ,cul) <= (_table2.dataTable.Columns.Count) - 1)
 					{
-						_table2.TableStyles[0].GridColumnStyles[_table2.TableStyles[0].GridColumnStyles[(int)(iIdx == ""?0:Double.Parse(iIdx ,cul))].MappingName].Width = (int)(newheight == ""?0:Double.Parse(newheight ,cul));
+						_table2.TableStyles[0].GridColumnStyles[_table2.TableStyles[0].GridColumnStyles[(int)(iIdx == ""?0:Double.Parse(iIdx ,cul))].MappingName].Width = (int)(colwidth == ""?0:Double.Parse(colwidth ,cul));
 						iIdx = (Double.Parse(iIdx ,cul) + 1).ToString(cul);
 					}
 

@@ -28,11 +28,11 @@ namespace Dbasic
 				if ((_table1.dataTable.DefaultView.Count.ToString(cul) != "0"))
 				{
 					var_i = "0";
-					for (double _valefor= System.Double.Parse(var_i, cul); _valefor <=  _table1.dataTable.DefaultView.Count-1; _valefor += 1)
+					for (double _i= System.Double.Parse(var_i, cul); _i <=  _table1.dataTable.DefaultView.Count-1; _i += 1)
 					{
 						var_isnew = "true";
 						var_j = "0";
-						for (double _valefor0= System.Double.Parse(var_j, cul); _valefor0 <=  _tree.Count-1; _valefor0 += 1)
+						for (double _j= System.Double.Parse(var_j, cul); _j <=  _tree.Count-1; _j += 1)
 						{
 							_node1.Value = _tree.GetNode((int)(var_j==""?0:System.Double.Parse(var_j, cul)));
 							if ((_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
@@ -48,7 +48,7 @@ namespace Dbasic
 						}
 						var_isnew = "true";
 						var_j = "0";
-						for (double _valefor0= System.Double.Parse(var_j, cul); _valefor0 <=  _node1.Count-1; _valefor0 += 1)
+						for (double _j= System.Double.Parse(var_j, cul); _j <=  _node1.Count-1; _j += 1)
 						{
 							_node2.Value = _node1.GetNode((int)(var_j==""?0:System.Double.Parse(var_j, cul)));
 							if ((_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
@@ -71,8 +71,8 @@ namespace Dbasic
 				_formtree.Refresh();
 				return "";
 			}
-			catch(Exception expr_348)
-			{ShowError(expr_348, "_composetree");
+			catch(Exception exc)
+			{ShowError(exc, "_composetree");
 				return "";
 			}
 		}
@@ -93,8 +93,8 @@ namespace Dbasic
 				var_tosave = "false";
 				return "";
 			}
-			catch(Exception expr_74)
-			{ShowError(expr_74, "_quitthought");
+			catch(Exception exc)
+			{ShowError(exc, "_quitthought");
 				return "";
 			}
 		}
@@ -107,8 +107,8 @@ namespace Dbasic
 				_adjustscreen();
 				return "";
 			}
-			catch(Exception expr_21)
-			{ShowError(expr_21, "_thoughts_close");
+			catch(Exception exc)
+			{ShowError(exc, "_thoughts_close");
 				return "";
 			}
 		}
@@ -126,8 +126,8 @@ namespace Dbasic
 				_csv_click();
 				return "";
 			}
-			catch(Exception expr_72)
-			{ShowError(expr_72, "_checkloaddefault_click");
+			catch(Exception exc)
+			{ShowError(exc, "_checkloaddefault_click");
 				return "";
 			}
 		}
@@ -140,8 +140,8 @@ namespace Dbasic
 				_menuact2tree_click();
 				return "";
 			}
-			catch(Exception expr_25)
-			{ShowError(expr_25, "_menutreefull_click");
+			catch(Exception exc)
+			{ShowError(exc, "_menutreefull_click");
 				return "";
 			}
 		}
@@ -153,8 +153,8 @@ namespace Dbasic
 				inputPanel.Enabled = System.Boolean.Parse("true".ToLower(cul));
 				return "";
 			}
-			catch(Exception expr_16)
-			{ShowError(expr_16, "_tbxthought_gotfocus");
+			catch(Exception exc)
+			{ShowError(exc, "_tbxthought_gotfocus");
 				return "";
 			}
 		}
@@ -175,8 +175,8 @@ namespace Dbasic
 				}
 				return "";
 			}
-			catch(Exception expr_79)
-			{ShowError(expr_79, "_menusaveth_click");
+			catch(Exception exc)
+			{ShowError(exc, "_menusaveth_click");
 				return "";
 			}
 		}
@@ -192,8 +192,8 @@ namespace Dbasic
 				_panelsort.Visible = System.Boolean.Parse("false".ToLower(cul));
 				return "";
 			}
-			catch(Exception expr_41)
-			{ShowError(expr_41, "_buttonsort_click");
+			catch(Exception exc)
+			{ShowError(exc, "_buttonsort_click");
 				return "";
 			}
 		}
@@ -209,8 +209,8 @@ namespace Dbasic
 				}
 				return "";
 			}
-			catch(Exception expr_30)
-			{ShowError(expr_30, "_clearfilter_click");
+			catch(Exception exc)
+			{ShowError(exc, "_clearfilter_click");
 				return "";
 			}
 		}
@@ -224,7 +224,7 @@ namespace Dbasic
 			try{
 				var_isused = "0";
 				var_i = "0";
-				for (double _valefor= System.Double.Parse(var_i, cul); _valefor <= 3; _valefor += 1)
+				for (double _i= System.Double.Parse(var_i, cul); _i <= 3; _i += 1)
 				{
 					var_levelname = ((string[])var_levelstree)[(int)(var_i==""?0:System.Double.Parse(var_i, cul))];
 					if ((CompareEqual(var_levelname ?? "", "") && CompareEqual(var_isused, "0")))
@@ -236,8 +236,8 @@ namespace Dbasic
 				}
 				return var_isused;
 			}
-			catch(Exception expr_84)
-			{ShowError(expr_84, "_setlevel");
+			catch(Exception exc)
+			{ShowError(exc, "_setlevel");
 				return "";
 			}
 		}
@@ -257,8 +257,8 @@ namespace Dbasic
 				}
 				return "";
 			}
-			catch(Exception expr_86)
-			{ShowError(expr_86, "_menuloadth_click");
+			catch(Exception exc)
+			{ShowError(exc, "_menuloadth_click");
 				return "";
 			}
 		}

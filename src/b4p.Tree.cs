@@ -255,15 +255,15 @@ namespace Dbasic
 		}
 		private string _buttondelna_click()
 		{
-			string var_col="";
-			System.Windows.Forms.DialogResult var_selectedrow;
+			string var_element="";
+			System.Windows.Forms.DialogResult var_quest;
 			
 			try
 			{
 				var_actualrow = _table1.CurrentCell.RowNumber.ToString((System.IFormatProvider)cul);
-				var_col = (string)_table1.GetCell("Desc", (int)(_table1.CurrentCell.RowNumber), true);
-				var_selectedrow = System.Windows.Forms.MessageBox.Show("Are you sure that you want to delete the action: " + var_col + " ?", "Delete action", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-				if(var_selectedrow == System.Windows.Forms.DialogResult.Yes)
+				var_element = (string)_table1.GetCell("Desc", (int)(_table1.CurrentCell.RowNumber), true);
+				var_quest = System.Windows.Forms.MessageBox.Show("Are you sure that you want to delete the action: " + var_element + " ?", "Delete action", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+				if(var_quest == System.Windows.Forms.DialogResult.Yes)
 				{
 					if(_table1.dataTable.DefaultView.Count > 1)
 					{
@@ -414,15 +414,15 @@ namespace Dbasic
 		private string _buttonedit_click()
 		{
 			string var_newth="";
-			string var_newprev="";
+			string var_newtopic="";
 			
 			try
 			{
 				_previewth.Text = "";
 				var_newth = (string)_table2.GetCell("Thoughts", (int)(_table2.CurrentCell.RowNumber), true);
-				var_newprev = (string)_table2.GetCell("Topics", (int)(_table2.CurrentCell.RowNumber), true);
+				var_newtopic = (string)_table2.GetCell("Topics", (int)(_table2.CurrentCell.RowNumber), true);
 				_tbxthought.Text = var_newth;
-				_tbxtopic.Text = var_newprev;
+				_tbxtopic.Text = var_newtopic;
 				var_actualrow = _table2.CurrentCell.RowNumber.ToString((System.IFormatProvider)cul);
 				_labelth.Text = "Edit a thought";
 				_filltopics();
