@@ -18,22 +18,19 @@ namespace Dbasic
                 double _i;
 
 
-                bool tmpvar = int.Parse(_table1.dataTable.Columns.Count.ToString(cul)).ToString(cul) == "0";
-                if (tmpvar)
+                if (_table1.dataTable.Columns.Count == 0)
                 {
                     return "";
                 }
                 _cmbxsort.Items.Clear();
-                tmp = "0";
-                 _i = double.Parse(tmp, cul);
+                _i = 0;
                 for (; _i <= _table1.dataTable.Columns.Count - 1; _i = _i + 1)
                 {
-                    double tmpvar1 = _i;
-                    tmp = tmpvar1.ToString(cul);
+                    tmp = _i.ToString(cul);
                     _cmbxsort.Items.Add(_table1.TableStyles[0].GridColumnStyles[int.Parse(tmp, cul)].MappingName);
                 }
-                _cmbxsort.SelectedIndex = (int)(0);
-                _cmbxsortorder.SelectedIndex = (int)(0);
+                _cmbxsort.SelectedIndex = 0;
+                _cmbxsortorder.SelectedIndex = 0;
                 _panelsort.Refresh();
                 _panelsort.Visible = bool.Parse("true".ToLower(cul));
                 return "";
@@ -51,8 +48,7 @@ namespace Dbasic
             try
             {
                 _savedialog1.Filter = "TXT Files|*.txt";
-                bool tmpvar = _savedialog1.ShowDialog() != DialogResult.Cancel;
-                if (tmpvar)
+                if (_savedialog1.ShowDialog() != DialogResult.Cancel)
                 {
                     var_thoughtfile = _savedialog1.FileName;
                     _table2.SaveCSV(var_thoughtfile, "\t"[0], bool.Parse("false".ToLower(cul)));
@@ -76,16 +72,13 @@ namespace Dbasic
                 double _i;
                 double _step;
 
-                bool tmpvar = _table1.dataTable.Columns.Count > 0;
-                if (tmpvar)
+                if (_table1.dataTable.Columns.Count > 0)
                 {
-                    tmp = (_table1.dataTable.Columns.Count - 1).ToString(cul);
                     _step = -1;
-                    _i = double.Parse(tmp, cul);
+                    _i = _table1.dataTable.Columns.Count - 1;
                     for (; _step > 0 ? _i <= _table1.dataTable.Columns.Count - 1 : _i >= 0; _i = _i + _step)
                     {
-                        double tmpvar1 = _i;
-                        tmp = tmpvar1.ToString(cul);
+                        tmp = _i.ToString(cul);
                         _table1.RemoveCol(_table1.TableStyles[0].GridColumnStyles[int.Parse(tmp, cul)].MappingName);
                     }
                 }
@@ -131,13 +124,13 @@ namespace Dbasic
 
         private string _menuaboutth_click()
         {
-            string tmp = "";
+            string var_title = "";
             string var_version = "";
             try
             {
-                tmp = "ThinkingRock PPC Companion - Thoughts View";
+                var_title = "ThinkingRock PPC Companion - Thoughts View";
                 var_version = "TRPPC " + var_versionnumber + ", 2008, Alex Sample";
-                MessageBox.Show(var_version, tmp, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1).ToString(cul);
+                MessageBox.Show(var_version, var_title, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                 return "";
             }
             catch (Exception e)
@@ -152,12 +145,10 @@ namespace Dbasic
             string var_quest = "";
             try
             {
-                bool tmpvar = var_tosavena.ToLower(cul) == "true";
-                if (tmpvar)
+                if (var_tosavena.ToLower(cul) == "true")
                 {
                     var_quest = ((int)MessageBox.Show("Your action list has changed. Do you want to save it?", "Save?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)).ToString(cul);
-                    tmpvar = CompareEqual(var_quest, "6");
-                    if (tmpvar)
+                    if (CompareEqual(var_quest, "6"))
                     {
                         _table1.SaveCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)));
                     }
@@ -180,8 +171,8 @@ namespace Dbasic
             try
             {
                 _previewth.Text = "";
-                var_actualrow = ((double)_table2.CurrentCell.RowNumber).ToString(cul);
-                var_element = (string)_table2.GetCell("Thoughts", (int)(double)(_table2.CurrentCell.RowNumber), true);
+                var_actualrow = _table2.CurrentCell.RowNumber.ToString(cul);
+                var_element = (string)_table2.GetCell("Thoughts", _table2.CurrentCell.RowNumber, true);
                 var_quest = ((int)MessageBox.Show("Are you sure that you want to delete the thought " + var_element + " ?", "Delete a thougth", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)).ToString(cul);
                 if (CompareEqual(var_quest, "6"))
                 {
@@ -265,12 +256,10 @@ namespace Dbasic
                 double _i;
 
                 ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).Items.Clear();
-                tmp = "0";
-                 _i = double.Parse(tmp, cul);
+                _i = 0;
                 for (; _i <= ((Array)var_allfields).GetLength(0) - 1; _i = _i + 1)
                 {
-                    double tmpvar1 = _i;
-                    tmp = tmpvar1.ToString(cul);
+                    tmp = _i.ToString(cul);
                     ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).Items.Add(((string[])this.var_allfields)[int.Parse(tmp, cul)] ?? "");
                 }
                 return "";
@@ -297,47 +286,37 @@ namespace Dbasic
                 double _j;
 
                 var_redundant = "false";
-                tmp = "1";
-                 _i = double.Parse(tmp, cul);
+                _i = 1;
                 for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
                 {
-                    double tmpvar1 = _i;
-                    tmp = tmpvar1.ToString(cul);
+                    tmp = _i.ToString(cul);
                     var_combo = "CBXField" + tmp;
-                    ((byte[])this.var_selectedfields)[int.Parse(tmp, cul) - 1] = (byte)(double)((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex;
+                    ((byte[])this.var_selectedfields)[int.Parse(tmp, cul) - 1] = (byte)((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex;
 
                 }
-                tmp = "0";
-                 _i = double.Parse(tmp, cul);
+                _i = 0;
                 for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
                 {
-                    double tmpvar1 = _i;
-                    tmp = tmpvar1.ToString(cul);
-                    var_j = (int.Parse(tmp, cul) + 1).ToString(cul);
-                     _j = double.Parse(var_j, cul);
+                    tmp = _i.ToString(cul);
+                    _j = _i + 1;
                     for (; _j <= int.Parse(var_nbcmbx, cul) - 1; _j = _j + 1)
                     {
-                        double tmpvar2 = _j;
-                        var_j = tmpvar2.ToString(cul);
-                        bool tmpvar3 = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0") || !CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), ((byte[])var_selectedfields)[int.Parse(var_j, cul)].ToString(cul));
-                        if (!tmpvar3)
+                        var_j = _j.ToString(cul);
+                        if (!(CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0") || !CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), ((byte[])var_selectedfields)[int.Parse(var_j, cul)].ToString(cul))))
                         {
                             var_message = "The following fields are identical, plase correct them and resubmit.";
                             var_fields = "    Field" + (int.Parse(tmp, cul) + 1).ToString(cul) + "  and  Field" + (int.Parse(var_j, cul) + 1).ToString(cul) + ": Both fields point to -> " + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
                             var_warn = "Redundant fields found";
 
-                            MessageBox.Show(var_message + "\r\n" + var_fields, var_warn, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1).ToString(cul);
+                            MessageBox.Show(var_message + "\r\n" + var_fields, var_warn, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
                             var_redundant = "true";
                             break;
                         }
                     }
                 }
-                bool tmpvar4 = (!bool.Parse(var_redundant.ToLower(cul)));
-                bool tmpvar = ((tmpvar4).ToString(cul).ToLower(cul).ToLower(cul) == "true");
-                if (tmpvar)
+                if (!bool.Parse(var_redundant.ToLower(cul)))
                 {
-                    tmpvar = (_checkdefault.Checked.ToString(cul).ToLower(cul).ToLower(cul) == "true");
-                    if (tmpvar)
+                    if (_checkdefault.Checked)
                     {
                         this.var_fieldsfilename = "Fields.ini";
                         _writefields();
@@ -351,14 +330,11 @@ namespace Dbasic
                     {
                         _clear_click();
                         _initializetable1();
-                        tmp = "0";
-                         _i = double.Parse(tmp, cul);
+                        _i = 0;
                         for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
                         {
-                            double tmpvar1 = _i;
-                            tmp = tmpvar1.ToString(cul);
-                            tmpvar = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0");
-                            if (!tmpvar)
+                            tmp = _i.ToString(cul);
+                            if (!CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0"))
                             {
                                 _table1.AddCol(typeof(System.String), ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]] ?? "", 100, false);
                             }
@@ -454,21 +430,19 @@ namespace Dbasic
         {
             try
             {
-                bool tmpvar = _txtfilter.Text == "";
-                if (tmpvar)
+                if (_txtfilter.Text == "")
                 {
                     _table1.dataTable.DefaultView.RowFilter = "";
                 }
                 else
                 {
-                    tmpvar = _chklike.Checked.ToString(cul).ToLower(cul) == "true";
-                    if (tmpvar)
+                    if (_chklike.Checked)
                     {
-                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + "] = '" + _txtfilter.Text.Replace("'", "''") + "'";
+                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[_cmbxfilter.SelectedIndex] + "] = '" + _txtfilter.Text.Replace("'", "''") + "'";
                     }
                     else
                     {
-                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[(int)(double)(_cmbxfilter.SelectedIndex)] + "] LIKE '*" + _txtfilter.Text.Replace("'", "''") + "*'";
+                        _table1.dataTable.DefaultView.RowFilter = "[" + _cmbxfilter.Items[_cmbxfilter.SelectedIndex] + "] LIKE '*" + _txtfilter.Text.Replace("'", "''") + "*'";
                     }
                 }
                 _preview.Text = "";
@@ -493,14 +467,11 @@ namespace Dbasic
 
                 var_sep = ";";
                 var_tempfields = ((string[])this.var_allfields)[((byte[])var_selectedfields)[0]] ?? "";
-                tmp = "1";
-                 _i = double.Parse(tmp, cul);
+                _i = 1;
                 for (; _i <= int.Parse(var_nbcmbx, cul) - 1; _i = _i + 1)
                 {
-                    double tmpvar1 = _i;
-                    tmp = tmpvar1.ToString(cul);
-                    bool tmpvar = CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0");
-                    if (!tmpvar)
+                    tmp = _i.ToString(cul);
+                    if (!CompareEqual(((byte[])var_selectedfields)[int.Parse(tmp, cul)].ToString(cul), "0"))
                     {
                         var_tempfields = var_tempfields + var_sep + ((string[])this.var_allfields)[((byte[])var_selectedfields)[int.Parse(tmp, cul)]];
                     }
@@ -509,8 +480,7 @@ namespace Dbasic
                 htStreams.Add("file", new CStreamWriter(System.IO.Path.Combine(this.b4pdir, this.var_fieldsfilename), false, Encoding.ASCII));
                 ((System.IO.StreamWriter)htStreams["file"]).WriteLine(var_tempfields);
 
-                bool tmpvar2 = (htStreams.Contains("file"));
-                if (tmpvar2)
+                if (htStreams.Contains("file"))
                 {
                     ((IStream)htStreams["file"]).Close();
                     htStreams.Remove("file");
@@ -561,23 +531,20 @@ namespace Dbasic
                 double _i;
 
 
-                bool tmpvar = Screen.PrimaryScreen.Bounds.Width > Screen.PrimaryScreen.Bounds.Height - 52;
-                if (tmpvar)
+                if (Screen.PrimaryScreen.Bounds.Width > Screen.PrimaryScreen.Bounds.Height - 52)
                 {
-                    MessageBox.Show("Setup screen cannot be used in Landscape mode\r\nPlease switch your PDA to portrait mode and restart the program", "", MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1).ToString(cul);
+                    MessageBox.Show("Setup screen cannot be used in Landscape mode\r\nPlease switch your PDA to portrait mode and restart the program", "", MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 }
                 else
                 {
                     _table1.Visible = bool.Parse("false".ToLower(cul));
-                    tmp = "1";
-                     _i = double.Parse(tmp, cul);
+                    _i = 1;
                     for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
                     {
-                        double tmpvar1 = _i;
-                        tmp = tmpvar1.ToString(cul);
+                        tmp = _i.ToString(cul);
                         var_combo = "CBXField" + tmp;
                         _fillcmbx(((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Substring(1, ((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Length - 1));
-                        ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex = (int)(0);
+                        ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex = 0;
                     }
                     _panel1.Visible = bool.Parse("true".ToLower(cul));
                 }
@@ -613,13 +580,12 @@ namespace Dbasic
                 _preview.Text = "";
                 _opendialog1.Filter = "CSV Files|*.txt";
 
-                bool tmpvar = _opendialog1.ShowDialog() != DialogResult.Cancel;
-                if (tmpvar)
+                if (_opendialog1.ShowDialog() != DialogResult.Cancel)
                 {
                     var_actionfile = _opendialog1.FileName;
                     _table1.LoadCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)), bool.Parse("false".ToLower(cul)));
                     var_msg = _table1.dataTable.DefaultView.Count.ToString(cul);
-                    MessageBox.Show(var_msg + " Actions imported", "Next actions number", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1).ToString(cul);
+                    MessageBox.Show(var_msg + " Actions imported", "Next actions number", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                     _adjustscreen();
                     _table1.Visible = bool.Parse("true".ToLower(cul));
                 }

@@ -23,7 +23,7 @@ namespace Dbasic
 				string scale = "";
 				try
 				{
-					windowheight = ((int)(Screen.PrimaryScreen.Bounds.Height - 52)).ToString(cul);
+					windowheight = (Screen.PrimaryScreen.Bounds.Height - 52).ToString(cul);
 					windowwidth =  Screen.PrimaryScreen.Bounds.Width.ToString(cul);
 
 					gap = "2";
@@ -379,8 +379,8 @@ namespace Dbasic
 
 					_trppc.Refresh();
 
-					_panel3.Top = (int)(0);
-					_panel3.Left = (int)(0);
+					_panel3.Top = 0;
+					_panel3.Left = 0;
 					_panel3.Width = (int)(windowwidth == ""?0:Double.Parse(windowwidth ,cul));
 					_panel3.Height = (int)(windowheight == ""?0:Double.Parse(windowheight ,cul));
 					halfwidth = Math.Round(((windowwidth == ""?0:Double.Parse(windowwidth ,cul)) - (_buttondelete.Width + _buttonedit.Width + _buttonnew.Width))/4, 0).ToString(cul);

@@ -25,7 +25,7 @@ namespace Dbasic
 				_labeltreeview.Text = "Sort by: " + (((string[])var_levelstree)[ 0] ?? "") + "; " + (((string[])var_levelstree)[ 1] ?? "");
 				_labeltreeview.Font = new Font(_labeltreeview.Font.Name, 8f, _labeltreeview.Font.Style);
 				_table1.dataTable.DefaultView.Sort = (((string[])var_levelstree)[0] ?? "") + " ASC, " + (((string[])var_levelstree)[1] ?? "") + " ASC";
-				if ((_table1.dataTable.DefaultView.Count.ToString(cul) != "0"))
+				if (_table1.dataTable.DefaultView.Count != 0)
 				{
 					var_i = "0";
 					for (double _i= System.Double.Parse(var_i, cul); _i <=  _table1.dataTable.DefaultView.Count-1; _i += 1)
@@ -170,7 +170,7 @@ namespace Dbasic
 				}
 				else
 				{
-					((int)MessageBox.Show("Please select a file name to save your thoughts file", "Save", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1)).ToString(cul);
+					MessageBox.Show("Please select a file name to save your thoughts file", "Save", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 					_menusaveasth_click();
 				}
 				return "";
@@ -186,7 +186,7 @@ namespace Dbasic
 			string var_sortfields;
 			
 			try{
-				var_sortfields = _cmbxsort.Items[(int)(double)_cmbxsort.SelectedIndex].ToString() + " " + _cmbxsortorder.Items[(int)(double)_cmbxsortorder.SelectedIndex].ToString();
+				var_sortfields = _cmbxsort.Items[_cmbxsort.SelectedIndex].ToString() + " " + _cmbxsortorder.Items[_cmbxsortorder.SelectedIndex].ToString();
 				_table1.dataTable.DefaultView.Sort = var_sortfields;
 				_preview.Text = "";
 				_panelsort.Visible = System.Boolean.Parse("false".ToLower(cul));
@@ -250,7 +250,7 @@ namespace Dbasic
 				_table2.dataTable.Clear();
 				_table2.dataTable.AcceptChanges();
 				_opendialog1.Filter = "TXT Files|*.txt";
-				if (((int)_opendialog1.ShowDialog()).ToString(cul) != "2")
+				if (_opendialog1.ShowDialog() != DialogResult.Cancel)
 				{
 					var_thoughtfile = _opendialog1.FileName;
 					_table2.LoadCSV(var_thoughtfile, "\t"[ 0],System.Boolean.Parse("false".ToLower(cul)), System.Boolean.Parse("false".ToLower(cul)));

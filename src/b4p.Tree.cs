@@ -77,7 +77,7 @@ namespace Dbasic
 				new System.Drawing.Font(_labeltreeview.Font.Name,
 				8, _labeltreeview.Font.Style);
 				_table1.dataTable.DefaultView.Sort = ((string[])var_levelstree)[0] + " ASC, " + ((string[])var_levelstree)[1] + " ASC";
-				if(_table1.dataTable.DefaultView.Count.ToString((System.IFormatProvider)cul) != "0")
+				if(_table1.dataTable.DefaultView.Count != 0)
 				{
 					var_i = 0;
 					while(var_i <= _table1.dataTable.DefaultView.Count - 1)
@@ -86,8 +86,8 @@ namespace Dbasic
 						var_j = 0;
 						while(var_j <= _tree.Count - 1)
 						{
-							_node1.Value = _tree.GetNode((int)(var_j));
-							if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0], (int)(var_i), true))
+							_node1.Value = _tree.GetNode(var_j);
+							if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0], var_i, true))
 							{
 								var_gonext = "false";
 								break;
@@ -96,14 +96,14 @@ namespace Dbasic
 						}
 						if(var_gonext.ToLower(cul) == "true")
 						{
-							_node1.Value = _tree.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[0], (int)(var_i), true));
+							_node1.Value = _tree.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[0], var_i, true));
 						}
 						var_gonext = "true";
 						var_k = 0;
 						while(var_k <= _node1.Count - 1)
 						{
-							_node2.Value = _node1.GetNode((int)(var_k));
-							if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1], (int)(var_i), true))
+							_node2.Value = _node1.GetNode(var_k);
+							if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1], var_i, true))
 							{
 								var_gonext = "false";
 								break;
@@ -112,7 +112,7 @@ namespace Dbasic
 						}
 						if(var_gonext.ToLower(cul) == "true")
 						{
-							_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[1], (int)(var_i), true));
+							_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[1], var_i, true));
 						}
 						if((((string[])var_levelstree)[2] ?? "").Length > 0)
 						{
@@ -120,8 +120,8 @@ namespace Dbasic
 							var_l = 0;
 							while(var_l <= _node2.Count - 1)
 							{
-								_node1.Value = _node2.GetNode((int)(var_l));
-								if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[2], (int)(var_i), true))
+								_node1.Value = _node2.GetNode(var_l);
+								if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[2], var_i, true))
 								{
 									var_gonext = "false";
 									break;
@@ -130,7 +130,7 @@ namespace Dbasic
 							}
 							if(var_gonext.ToLower(cul) == "true")
 							{
-								_node1.Value = _node2.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[2], (int)(var_i), true));
+								_node1.Value = _node2.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[2], var_i, true));
 							}
 						}
 						if((((string[])var_levelstree)[3] ?? "").Length > 0)
@@ -139,8 +139,8 @@ namespace Dbasic
 							var_l = 0;
 							while(var_l <= _node1.Count - 1)
 							{
-								_node2.Value = _node1.GetNode((int)(var_l));
-								if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[3], (int)(var_i), true))
+								_node2.Value = _node1.GetNode(var_l);
+								if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[3], var_i, true))
 								{
 									var_gonext = "false";
 									break;
@@ -149,7 +149,7 @@ namespace Dbasic
 							}
 							if(var_gonext.ToLower(cul) == "true")
 							{
-								_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[3], (int)(var_i), true));
+								_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[3], var_i, true));
 							}
 						}
 						var_i = var_i + 1;
@@ -260,14 +260,14 @@ namespace Dbasic
 			
 			try
 			{
-				var_actualrow = _table1.CurrentCell.RowNumber.ToString((System.IFormatProvider)cul);
-				var_element = (string)_table1.GetCell("Desc", (int)(_table1.CurrentCell.RowNumber), true);
+				var_actualrow = _table1.CurrentCell.RowNumber.ToString(cul);
+				var_element = (string)_table1.GetCell("Desc", _table1.CurrentCell.RowNumber, true);
 				var_quest = System.Windows.Forms.MessageBox.Show("Are you sure that you want to delete the action: " + var_element + " ?", "Delete action", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button1);
 				if(var_quest == System.Windows.Forms.DialogResult.Yes)
 				{
 					if(_table1.dataTable.DefaultView.Count > 1)
 					{
-						_table1.dataTable.DefaultView[(int)(var_actualrow == "" ? 0 : double.Parse(var_actualrow, (System.IFormatProvider)cul))].Delete();
+						_table1.dataTable.DefaultView[(int)(var_actualrow == "" ? 0 : double.Parse(var_actualrow, cul))].Delete();
 						_table1.dataTable.AcceptChanges();
 						var_tosavena = "true";
 					}
@@ -317,7 +317,7 @@ namespace Dbasic
 				_cmbxtopic.Items.Clear();
 				((System.Collections.ArrayList)htControls["_arraylist1"]).Clear();
 				
-				if(_table2.dataTable.DefaultView.Count.ToString((System.IFormatProvider)cul) != "0")
+				if(_table2.dataTable.DefaultView.Count != 0)
 				{
 					var_i = 0;
 					while(var_i <= _table2.dataTable.DefaultView.Count - 1)
@@ -326,7 +326,7 @@ namespace Dbasic
 						var_i = var_i + 1;
 					}
 				}
-				if(_table1.dataTable.DefaultView.Count.ToString((System.IFormatProvider)cul) != "0")
+				if(_table1.dataTable.DefaultView.Count != 0)
 				{
 					var_i = 0;
 					while(var_i <= _table1.dataTable.DefaultView.Count - 1)
@@ -419,11 +419,11 @@ namespace Dbasic
 			try
 			{
 				_previewth.Text = "";
-				var_newth = (string)_table2.GetCell("Thoughts", (int)(_table2.CurrentCell.RowNumber), true);
-				var_newtopic = (string)_table2.GetCell("Topics", (int)(_table2.CurrentCell.RowNumber), true);
+				var_newth = (string)_table2.GetCell("Thoughts", _table2.CurrentCell.RowNumber, true);
+				var_newtopic = (string)_table2.GetCell("Topics", _table2.CurrentCell.RowNumber, true);
 				_tbxthought.Text = var_newth;
 				_tbxtopic.Text = var_newtopic;
-				var_actualrow = _table2.CurrentCell.RowNumber.ToString((System.IFormatProvider)cul);
+				var_actualrow = _table2.CurrentCell.RowNumber.ToString(cul);
 				_labelth.Text = "Edit a thought";
 				_filltopics();
 				_panelthought.Visible = bool.Parse("true".ToLower(cul));
@@ -492,7 +492,7 @@ namespace Dbasic
 		{
 			try
 			{
-				_previewth.Text = (string)_table2.GetCell(var_colname, (int)(var_row == "" ? 0 : double.Parse(var_row, (System.IFormatProvider)cul)), true);
+				_previewth.Text = (string)_table2.GetCell(var_colname, (int)(var_row == "" ? 0 : double.Parse(var_row, cul)), true);
 				
 				return "";
 			}

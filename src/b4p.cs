@@ -300,31 +300,29 @@ public partial class b4p : Runtime {
 				var_nbfields = "13";
 				var_nbcmbx = "7";
 				var_allfields= new string[ (int)(var_nbfields==""?0:double.Parse( var_nbfields,cul))];
-				((string[])var_allfields)[((int)0)]="";
-				((string[])var_allfields)[((int)1)]="Desc";
-				((string[])var_allfields)[((int)2)]="Notes";
-				((string[])var_allfields)[((int)3)]="Created Date";
-				((string[])var_allfields)[((int)4)]="Done";
-				((string[])var_allfields)[((int)5)]="Done date";
-				((string[])var_allfields)[((int)6)]="Thought";
-				((string[])var_allfields)[((int)7)]="Project";
-				((string[])var_allfields)[((int)8)]="Topic";
-				((string[])var_allfields)[((int)9)]="Context";
-				((string[])var_allfields)[((int)10)]="Status";
-				((string[])var_allfields)[((int)11)]="Action Date";
-				((string[])var_allfields)[((int)12)]="Delegated To";
+				((string[])var_allfields)[0]="";
+				((string[])var_allfields)[1]="Desc";
+				((string[])var_allfields)[2]="Notes";
+				((string[])var_allfields)[3]="Created Date";
+				((string[])var_allfields)[4]="Done";
+				((string[])var_allfields)[5]="Done date";
+				((string[])var_allfields)[6]="Thought";
+				((string[])var_allfields)[7]="Project";
+				((string[])var_allfields)[8]="Topic";
+				((string[])var_allfields)[9]="Context";
+				((string[])var_allfields)[10]="Status";
+				((string[])var_allfields)[11]="Action Date";
+				((string[])var_allfields)[12]="Delegated To";
 				var_selectedfields = new byte[ (int)(var_nbcmbx == "" ? 0 : double.Parse(var_nbcmbx,cul))];
 				{
-					ArrayList l__temp_htadd=new ArrayList();
 					string var_name = "_" + ("ArrayList1").ToLower(cul);
 					htControls.Remove(var_name);
-					htControls.Add(var_name,l__temp_htadd);
+					htControls.Add(var_name,new ArrayList());
 				}
 				{
-					ArrayList l__temp_htadd=new ArrayList();
 					string var_name = "_" + ("actionFiles").ToLower(cul);
 					htControls.Remove(var_name);
-					htControls.Add(var_name,l__temp_htadd);
+					htControls.Add(var_name,new ArrayList());
 				}
 				var_controls = new string[  0];	
 				var_levelstree = new string[  5];	
@@ -434,18 +432,17 @@ public partial class b4p : Runtime {
 				//St file inserts
 				var_file = @"\My Documents\" + "TRThoughts.txt";
 				//St If table2.dataTable.DefaultView.Count =0
-				{int elif0 = _table2.dataTable.DefaultView.Count;
-				if (elif0.ToString(cul) ==("0"))
+				if (_table2.dataTable.DefaultView.Count == 0)
 				{
 					//St If FileExists
-					if (File.Exists(Path.Combine(b4pdir, var_file)).ToString(cul).ToLower( cul) == ("true".ToLower(cul)))
+					if (File.Exists(Path.Combine(b4pdir, var_file)))
 					{
 						//St thoughtfile inserts
 						var_thoughtfile = var_file;
 						//St table2 LoadCSV
 						_table2.LoadCSV(var_file,Convert.ToChar("\t"),bool.Parse("false".ToLower(cul)),bool.Parse("false".ToLower(cul)));
 					}
-				}}
+				}
 				//St adjustscreen
 				this._adjustscreen();
 				//St thoughts Show
@@ -462,12 +459,11 @@ public partial class b4p : Runtime {
 			string var_vcounter = "";//as integer
 			try{
 				//St If table1.dataTable.Columns.Count =0
-				{int elif1 = _table1.dataTable.Columns.Count;
-				if (elif1.ToString(cul) ==("0"))
+				if (_table1.dataTable.Columns.Count == 0)
 				{
 					//St Stop
 					return "";
-				}}
+				}
 				//St cmbxfilter Items.Clear
 				_cmbxfilter.Items.Clear();
 				//St vcounter inserts
@@ -477,11 +473,11 @@ public partial class b4p : Runtime {
 				while (var_counter <= _table1.dataTable.Columns.Count - 1)
 				{
 					//St cmbxfilter Add(table1.TableStyles[0].GridColumnStyles[vcounter].MappingName)
-					_cmbxfilter.Items.Add(_table1.TableStyles[(int)(0)].GridColumnStyles[(int)(var_vcounter == "" ? 0 : double.Parse(var_vcounter,cul))].MappingName);
+					_cmbxfilter.Items.Add(_table1.TableStyles[0].GridColumnStyles[(int)(var_vcounter == "" ? 0 : double.Parse(var_vcounter,cul))].MappingName);
 					//St counter inserts
-					double tempvalue5 =  var_counter = var_counter + 1;
+					var_counter = var_counter + 1;
 					//St vcounter inserts
-					var_vcounter = tempvalue5.ToString(cul);
+					var_vcounter = var_counter.ToString(cul);
 				}
 				//St cmbxfilter SelectedIndex= 0
 				_cmbxfilter.SelectedIndex = 0;
@@ -534,7 +530,7 @@ public partial class b4p : Runtime {
 					if(!CEnhancedObject.htShemotAzamim.Contains(_hardware1)) CEnhancedObject.htShemotAzamim.Add(_hardware1, "_hardware1");
 					//St _tree remove
 					htControls.Remove("_tree");
-					_tree = new global::TreeView.TreeView((Control)CEnhancedObject.GetControlStringOrRef("PanelTree"),4,4,(int)(_paneltree.Width - 8),200);
+					_tree = new global::TreeView.TreeView((Control)CEnhancedObject.GetControlStringOrRef("PanelTree"),4,4,_paneltree.Width - 8,200);
 					htControls.Add("_tree",_tree);
 					if(!CEnhancedObject.htShemotAzamim.Contains(_tree)) CEnhancedObject.htShemotAzamim.Add(_tree, "_tree");
 					//St _node1 remove
@@ -548,9 +544,9 @@ public partial class b4p : Runtime {
 					htControls.Add("_node2",_node2);
 					if(!CEnhancedObject.htShemotAzamim.Contains(_node2)) CEnhancedObject.htShemotAzamim.Add(_node2, "_node2");
 					//St tree Color= 254,254,255
-					_tree.Color = (int)Color.FromArgb(254,254,255).ToArgb();
+					_tree.Color = Color.FromArgb(254,254,255).ToArgb();
 					//St tree FontColor= 0,51,51
-					_tree.FontColor = (int)Color.FromArgb(0,51,51).ToArgb();
+					_tree.FontColor = Color.FromArgb(0,51,51).ToArgb();
 					//St tree Visible= false
 					_tree.Visible = bool.Parse("false".ToLower(cul));
 					//St panel1 Visible= false
@@ -581,20 +577,20 @@ public partial class b4p : Runtime {
 						var_actionfiles = "C:" + "\\mesdocs" + "\\" + "Phoenix Mes documents";
 					}
 					//St FileSearch(ActionFiles,actionfiles,action*.txt)
-					this.Other.FileSearch("_actionfiles",var_actionfiles,"action*.txt").ToString(cul);
+					this.Other.FileSearch("_actionfiles",var_actionfiles,"action*.txt");
 					//St fieldsfilename inserts
 					var_fieldsfilename = "Fields.ini";
 					//St checkOk inserts
 					var_checkok = "true";
 					//St If ActionFiles.Count > 0 And FileExists
-					if ((((System.Collections.ArrayList)htControls[("_actionfiles")]).Count > double.Parse("0",cul)) && File.Exists(Path.Combine(b4pdir, var_fieldsfilename)).ToString(cul).ToLower( cul) == ("true".ToLower(cul)))
+					if ((((System.Collections.ArrayList)htControls[("_actionfiles")]).Count > 0) && File.Exists(Path.Combine(b4pdir, var_fieldsfilename)))
 					{
 						//St table1 LoadCSV(fieldsfilename,";","true","true")
 						_table1.LoadCSV(var_fieldsfilename,Convert.ToChar(";"),bool.Parse("true".ToLower(cul)),bool.Parse("true".ToLower(cul)));
 						//St table1 Visible= true
 						_table1.Visible = bool.Parse("true".ToLower(cul));
 						//St ActionFiles Sort(0)
-						((System.Collections.ArrayList)htControls[("_actionfiles")]).Sort(Other.GetComparar((int)0));
+						((System.Collections.ArrayList)htControls[("_actionfiles")]).Sort(Other.GetComparar(0));
 						//St actionfile inserts
 						var_actionfile = ((System.Collections.ArrayList)htControls[("_actionfiles")])[(int)(((System.Collections.ArrayList)htControls[("_actionfiles")]).Count - 1)].ToString();
 						//St table1 LoadCSV(actionfile,";")
@@ -602,7 +598,7 @@ public partial class b4p : Runtime {
 						//St checkOk inserts
 						var_checkok = "false";
 						//St first column Width= 250
-						_table1.TableStyles[(int)(0)].GridColumnStyles[_table1.TableStyles[(int)(0)].GridColumnStyles[(int)(0)].MappingName].Width = 250;
+						_table1.TableStyles[0].GridColumnStyles[_table1.TableStyles[0].GridColumnStyles[0].MappingName].Width = 250;
 					}
 					else
 					{
@@ -620,7 +616,7 @@ public partial class b4p : Runtime {
 				if ((var_checkok.ToLower(cul))==("true"))
 				{
 					//St msgbox("Your last actions list file's format is not compatible with the actual default format","Error",0,16)
-					((int)MessageBox.Show("Your last actions list file's format is not compatible with the actual default format","Error",MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1)).ToString(cul);
+					MessageBox.Show("Your last actions list file's format is not compatible with the actual default format","Error",MessageBoxButtons.OK,MessageBoxIcon.Error,MessageBoxDefaultButton.Button1);
 					//St adjustscreen
 					this._adjustscreen();
 					//St trppc Show
