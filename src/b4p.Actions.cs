@@ -32,7 +32,7 @@ namespace Dbasic
                 _cmbxsort.SelectedIndex = 0;
                 _cmbxsortorder.SelectedIndex = 0;
                 _panelsort.Refresh();
-                _panelsort.Visible = bool.Parse("true".ToLower(cul));
+                _panelsort.Visible = true;
                 return "";
             }
             catch (Exception e)
@@ -51,7 +51,7 @@ namespace Dbasic
                 if (_savedialog1.ShowDialog() != DialogResult.Cancel)
                 {
                     var_thoughtfile = _savedialog1.FileName;
-                    _table2.SaveCSV(var_thoughtfile, "\t"[0], bool.Parse("false".ToLower(cul)));
+                    _table2.SaveCSV(var_thoughtfile, '\t', false);
                     var_tosave = "false";
                 }
                 return "";
@@ -150,7 +150,7 @@ namespace Dbasic
                     var_quest = ((int)MessageBox.Show("Your action list has changed. Do you want to save it?", "Save?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1)).ToString(cul);
                     if (CompareEqual(var_quest, "6"))
                     {
-                        _table1.SaveCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)));
+                        _table1.SaveCSV(var_actionfile, ';', false);
                     }
                 }
                 var_tosavena = "false";
@@ -237,8 +237,8 @@ namespace Dbasic
         {
             try
             {
-                _table1.Visible = bool.Parse("true".ToLower(cul));
-                _panel1.Visible = bool.Parse("false".ToLower(cul));
+                _table1.Visible = true;
+                _panel1.Visible = false;
                 return "";
             }
             catch (Exception e)
@@ -320,10 +320,10 @@ namespace Dbasic
                     {
                         this.var_fieldsfilename = "Fields.ini";
                         _writefields();
-                        _panel1.Visible = bool.Parse("false".ToLower(cul));
+                        _panel1.Visible = false;
                         _clear_click();
                         _initializetable1();
-                        _table1.LoadCSV(this.var_fieldsfilename, ";"[0], bool.Parse("true".ToLower(cul)), bool.Parse("true".ToLower(cul)));
+                        _table1.LoadCSV(this.var_fieldsfilename, ';', true, true);
                         _csv_click();
                     }
                     else
@@ -341,8 +341,8 @@ namespace Dbasic
                         }
                     }
                     _preview.Text = "";
-                    _table1.Visible = bool.Parse("true".ToLower(cul));
-                    _panel1.Visible = bool.Parse("false".ToLower(cul));
+                    _table1.Visible = true;
+                    _panel1.Visible = false;
                 }
                 return "";
             }
@@ -371,7 +371,7 @@ namespace Dbasic
         {
             try
             {
-                _panelfilter.Visible = bool.Parse("false".ToLower(cul));
+                _panelfilter.Visible = false;
                 return "";
             }
             catch (Exception e)
@@ -400,7 +400,7 @@ namespace Dbasic
         {
             try
             {
-                this.inputPanel.Enabled = bool.Parse("false".ToLower(cul));
+                this.inputPanel.Enabled = false;
                 return "";
             }
             catch (Exception e)
@@ -446,7 +446,7 @@ namespace Dbasic
                     }
                 }
                 _preview.Text = "";
-                _panelfilter.Visible = bool.Parse("false".ToLower(cul));
+                _panelfilter.Visible = false;
                 return "";
             }
             catch (Exception e)
@@ -507,9 +507,9 @@ namespace Dbasic
                 _table2.AddRow(new object[] { this._tbxthought.Text, this._tbxtopic.Text });
                 var_updateth = "false";
                 var_tosave = "true";
-                _panelthought.Visible = bool.Parse("false".ToLower(cul));
+                _panelthought.Visible = false;
                 _adjustscreen();
-                _panel3.Visible = bool.Parse("true".ToLower(cul));
+                _panel3.Visible = true;
                 _tbxthought.Text = "";
                 _tbxtopic.Text = "";
                 _menusaveth_click();
@@ -537,7 +537,7 @@ namespace Dbasic
                 }
                 else
                 {
-                    _table1.Visible = bool.Parse("false".ToLower(cul));
+                    _table1.Visible = false;
                     _i = 1;
                     for (; _i <= int.Parse(var_nbcmbx, cul); _i = _i + 1)
                     {
@@ -546,7 +546,7 @@ namespace Dbasic
                         _fillcmbx(((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Substring(1, ((IEnhancedControl)htControls["_" + var_combo.ToLower(cul)]).propName.Length - 1));
                         ((CEnhancedCombo)htControls["_" + var_combo.ToLower(cul)]).SelectedIndex = 0;
                     }
-                    _panel1.Visible = bool.Parse("true".ToLower(cul));
+                    _panel1.Visible = true;
                 }
                 return "";
             }
@@ -561,7 +561,7 @@ namespace Dbasic
         {
             try
             {
-                this.inputPanel.Enabled = bool.Parse("false".ToLower(cul));
+                this.inputPanel.Enabled = false;
                 return "";
             }
             catch (Exception e)
@@ -583,11 +583,11 @@ namespace Dbasic
                 if (_opendialog1.ShowDialog() != DialogResult.Cancel)
                 {
                     var_actionfile = _opendialog1.FileName;
-                    _table1.LoadCSV(var_actionfile, ";"[0], bool.Parse("false".ToLower(cul)), bool.Parse("false".ToLower(cul)));
+                    _table1.LoadCSV(var_actionfile, ';', false, false);
                     var_msg = _table1.dataTable.DefaultView.Count.ToString(cul);
                     MessageBox.Show(var_msg + " Actions imported", "Next actions number", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                     _adjustscreen();
-                    _table1.Visible = bool.Parse("true".ToLower(cul));
+                    _table1.Visible = true;
                 }
                 return "";
             }
@@ -603,7 +603,7 @@ namespace Dbasic
         {
             try
             {
-                _panelsort.Visible = bool.Parse("false".ToLower(cul));
+                _panelsort.Visible = false;
                 return "";
             }
             catch (Exception e)
@@ -617,9 +617,9 @@ namespace Dbasic
         {
             try
             {
-                _panelthought.Visible = bool.Parse("false".ToLower(cul));
+                _panelthought.Visible = false;
                 _adjustscreen();
-                _panel3.Visible = bool.Parse("true".ToLower(cul));
+                _panel3.Visible = true;
                 return "";
             }
             catch (Exception e)

@@ -18,7 +18,7 @@ namespace Dbasic
 			string var_isnew;
 			
 			try{
-				_tree.Visible = System.Boolean.Parse("false".ToLower(cul));
+				_tree.Visible = false;
 				_tree.RemoveAllNodes();
 				((string[])var_levelstree)[0] = var_bytext;
 				((string[])var_levelstree)[1] = "Desc";
@@ -67,7 +67,7 @@ namespace Dbasic
 				}
 				_tree.CollapseAll();
 				_tree.Refresh();
-				_tree.Visible = System.Boolean.Parse("true".ToLower(cul));
+				_tree.Visible = true;
 				_formtree.Refresh();
 				return "";
 			}
@@ -119,10 +119,10 @@ namespace Dbasic
 			try{
 				var_fieldsfilename = "Fields.ini";
 				_clear_click();
-				_table1.LoadCSV(var_fieldsfilename, ";"[ 0],System.Boolean.Parse("true".ToLower(cul)), System.Boolean.Parse("true".ToLower(cul)));
-				_panel1.Visible = System.Boolean.Parse("false".ToLower(cul));
+				_table1.LoadCSV(var_fieldsfilename, ';',true, true);
+				_panel1.Visible = false;
 				_preview.Text = "";
-				_table1.Visible = System.Boolean.Parse("true".ToLower(cul));
+				_table1.Visible = true;
 				_csv_click();
 				return "";
 			}
@@ -150,7 +150,7 @@ namespace Dbasic
 		{
 			
 			try{
-				inputPanel.Enabled = System.Boolean.Parse("true".ToLower(cul));
+				inputPanel.Enabled = true;
 				return "";
 			}
 			catch(Exception exc)
@@ -165,7 +165,7 @@ namespace Dbasic
 			try{
 				if ((CompareEqual(var_thoughtfile, "")==false))
 				{
-					_table2.SaveCSV(var_thoughtfile, "\t"[ 0],System.Boolean.Parse("false".ToLower(cul)));
+					_table2.SaveCSV(var_thoughtfile, '\t',false);
 					var_tosave = "false";
 				}
 				else
@@ -189,7 +189,7 @@ namespace Dbasic
 				var_sortfields = _cmbxsort.Items[_cmbxsort.SelectedIndex].ToString() + " " + _cmbxsortorder.Items[_cmbxsortorder.SelectedIndex].ToString();
 				_table1.dataTable.DefaultView.Sort = var_sortfields;
 				_preview.Text = "";
-				_panelsort.Visible = System.Boolean.Parse("false".ToLower(cul));
+				_panelsort.Visible = false;
 				return "";
 			}
 			catch(Exception exc)
@@ -253,7 +253,7 @@ namespace Dbasic
 				if (_opendialog1.ShowDialog() != DialogResult.Cancel)
 				{
 					var_thoughtfile = _opendialog1.FileName;
-					_table2.LoadCSV(var_thoughtfile, "\t"[ 0],System.Boolean.Parse("false".ToLower(cul)), System.Boolean.Parse("false".ToLower(cul)));
+					_table2.LoadCSV(var_thoughtfile, '\t',false, false);
 				}
 				return "";
 			}

@@ -31,31 +31,31 @@ namespace Dbasic
 				var_checklevelresult = _checklevel("Context");
 				if(CompareEqual(var_checklevelresult, "1") == true)
 				{
-					_menutreebycontext.Enabled = bool.Parse("true".ToLower(cul));
+					_menutreebycontext.Enabled = true;
 					var_checklevelresult = "0";
 				}
 				else
-				{					_menutreebycontext.Enabled = bool.Parse("false".ToLower(cul));
+				{					_menutreebycontext.Enabled = false;
 					var_checklevelresult = "0";
 				}
 				var_checklevelresult = _checklevel("Topic");
 				if(CompareEqual(var_checklevelresult, "1") == true)
 				{
-					_menutreebytopic.Enabled = bool.Parse("true".ToLower(cul));
+					_menutreebytopic.Enabled = true;
 					var_checklevelresult = "0";
 				}
 				else
-				{					_menutreebytopic.Enabled = bool.Parse("false".ToLower(cul));
+				{					_menutreebytopic.Enabled = false;
 					var_checklevelresult = "0";
 				}
 				var_checklevelresult = _checklevel("Project");
 				if(CompareEqual(var_checklevelresult, "1") == true)
 				{
-					_menutreebyproject.Enabled = bool.Parse("true".ToLower(cul));
+					_menutreebyproject.Enabled = true;
 					var_checklevelresult = "0";
 				}
 				else
-				{					_menutreebyproject.Enabled = bool.Parse("false".ToLower(cul));
+				{					_menutreebyproject.Enabled = false;
 					var_checklevelresult = "0";
 				}
 				_setlevel("Desc");
@@ -156,7 +156,7 @@ namespace Dbasic
 					}
 				}
 				_tree.CollapseAll();
-				_tree.Visible = bool.Parse("true".ToLower(cul));
+				_tree.Visible = true;
 				_tree.Refresh();
 				_formtree.Refresh();
 				_formtree.show();
@@ -242,7 +242,7 @@ namespace Dbasic
 		{
 			try
 			{
-				inputPanel.Enabled = bool.Parse("true".ToLower(cul));
+				inputPanel.Enabled = true;
 				
 				return "";
 			}
@@ -426,7 +426,7 @@ namespace Dbasic
 				var_actualrow = _table2.CurrentCell.RowNumber.ToString(cul);
 				_labelth.Text = "Edit a thought";
 				_filltopics();
-				_panelthought.Visible = bool.Parse("true".ToLower(cul));
+				_panelthought.Visible = true;
 				_adjustscreen();
 				var_updateth = "true";
 				
@@ -459,7 +459,7 @@ namespace Dbasic
 		{
 			try
 			{
-				inputPanel.Enabled = bool.Parse("false".ToLower(cul));
+				inputPanel.Enabled = false;
 				
 				return "";
 			}

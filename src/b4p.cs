@@ -380,7 +380,7 @@ public partial class b4p : Runtime {
 				//St adjustscreen
 				this._adjustscreen();
 				//St panelthought Visible= true
-				_panelthought.Visible = bool.Parse("true".ToLower(cul));
+				_panelthought.Visible = true;
 			return "";}
 			catch (Exception ex){
 				this.ShowError(ex, "_buttonnew_click");
@@ -416,7 +416,7 @@ public partial class b4p : Runtime {
 		private string _tbxtopic_gotfocus(){
 			try{
 				//St inputPanel Enabled= true
-				inputPanel.Enabled = bool.Parse("true".ToLower(cul));
+				inputPanel.Enabled = true;
 			return "";}
 			catch (Exception ex){
 				this.ShowError(ex, "_tbxtopic_gotfocus");
@@ -440,7 +440,7 @@ public partial class b4p : Runtime {
 						//St thoughtfile inserts
 						var_thoughtfile = var_file;
 						//St table2 LoadCSV
-						_table2.LoadCSV(var_file,Convert.ToChar("\t"),bool.Parse("false".ToLower(cul)),bool.Parse("false".ToLower(cul)));
+						_table2.LoadCSV(var_file,'\t',false,false);
 					}
 				}
 				//St adjustscreen
@@ -482,7 +482,7 @@ public partial class b4p : Runtime {
 				//St cmbxfilter SelectedIndex= 0
 				_cmbxfilter.SelectedIndex = 0;
 				//St panelfilter Visible= true
-				_panelfilter.Visible = bool.Parse("true".ToLower(cul));
+				_panelfilter.Visible = true;
 			return "";}
 			catch (Exception ex){
 				this.ShowError(ex, "_btnfilter_click");
@@ -515,14 +515,14 @@ public partial class b4p : Runtime {
 					htControls.Add("_ni",_ni);
 					if(!CEnhancedObject.htShemotAzamim.Contains(_ni)) CEnhancedObject.htShemotAzamim.Add(_ni, "_ni");
 					_ni.Click += new EventHandler(CEnhancedObject.MetapelEruim);
-					_ni.Version580andAbove = bool.Parse("false".ToLower(cul));
+					_ni.Version580andAbove = false;
 					//St _flb remove
 					htControls.Remove("_flb");
 					_flb = new FormLib.FormLib((Form)CEnhancedObject.GetControlStringOrRef("TRPPC"), this);
 					htControls.Add("_flb",_flb);
 					if(!CEnhancedObject.htShemotAzamim.Contains(_flb)) CEnhancedObject.htShemotAzamim.Add(_flb, "_flb");
 					_flb.Resize += new EventHandler(CEnhancedObject.MetapelEruim);
-					_flb.MinimizeBox = bool.Parse("true".ToLower(cul));
+					_flb.MinimizeBox = true;
 					//St _hardware1 remove
 					htControls.Remove("_hardware1");
 					_hardware1 = new global::Hardware.Hardware();
@@ -548,19 +548,19 @@ public partial class b4p : Runtime {
 					//St tree FontColor= 0,51,51
 					_tree.FontColor = Color.FromArgb(0,51,51).ToArgb();
 					//St tree Visible= false
-					_tree.Visible = bool.Parse("false".ToLower(cul));
+					_tree.Visible = false;
 					//St panel1 Visible= false
-					_panel1.Visible = bool.Parse("false".ToLower(cul));
+					_panel1.Visible = false;
 					//St panelthought Visible= false
-					_panelthought.Visible = bool.Parse("false".ToLower(cul));
+					_panelthought.Visible = false;
 					//St table1 HeaderBackColor= BLUE
-					_table1.HeaderBackColor = Color.FromArgb(-16776961);
+					_table1.HeaderBackColor = Color.Blue;
 					//St table1 HeaderForeColor= YELLOW
-					_table1.HeaderForeColor = Color.FromArgb(-10496);
+					_table1.HeaderForeColor = Color.Gold;
 					//St table2 HeaderBackColor= BLUE
-					_table2.HeaderBackColor = Color.FromArgb(-16776961);
+					_table2.HeaderBackColor = Color.Blue;
 					//St table2 HeaderForeColor= YELLOW
-					_table2.HeaderForeColor = Color.FromArgb(-10496);
+					_table2.HeaderForeColor = Color.Gold;
 					//St table2 AddCol("Thoughts",typeof(string),150)
 					_table2.AddCol(typeof(string),"Thoughts",150,false);
 					//St table2 AddCol("Topics",typeof(string),70)
@@ -586,15 +586,15 @@ public partial class b4p : Runtime {
 					if ((((System.Collections.ArrayList)htControls[("_actionfiles")]).Count > 0) && File.Exists(Path.Combine(b4pdir, var_fieldsfilename)))
 					{
 						//St table1 LoadCSV(fieldsfilename,";","true","true")
-						_table1.LoadCSV(var_fieldsfilename,Convert.ToChar(";"),bool.Parse("true".ToLower(cul)),bool.Parse("true".ToLower(cul)));
+						_table1.LoadCSV(var_fieldsfilename,';',true,true);
 						//St table1 Visible= true
-						_table1.Visible = bool.Parse("true".ToLower(cul));
+						_table1.Visible = true;
 						//St ActionFiles Sort(0)
 						((System.Collections.ArrayList)htControls[("_actionfiles")]).Sort(Other.GetComparar(0));
 						//St actionfile inserts
 						var_actionfile = ((System.Collections.ArrayList)htControls[("_actionfiles")])[(int)(((System.Collections.ArrayList)htControls[("_actionfiles")]).Count - 1)].ToString();
 						//St table1 LoadCSV(actionfile,";")
-						_table1.LoadCSV(var_actionfile,Convert.ToChar(";"),bool.Parse("false".ToLower(cul)),bool.Parse("false".ToLower(cul)));
+						_table1.LoadCSV(var_actionfile,';',false,false);
 						//St checkOk inserts
 						var_checkok = "false";
 						//St first column Width= 250
@@ -644,7 +644,7 @@ public partial class b4p : Runtime {
 				//St preview Text= 
 				_preview.Text ="";
 				//St table1 Visible= false
-				_table1.Visible = bool.Parse("false".ToLower(cul));
+				_table1.Visible = false;
 			return "";}
 			catch (Exception ex){
 				this.ShowError(ex, "_clear_click");
@@ -666,7 +666,7 @@ public partial class b4p : Runtime {
 		private string _table1_selectionchanged(string var_colname, string var_row){
 				try{
 				//St preview Text= [result Of table1.GetCell#colname,=val(row),True]
-				_preview.Text =(string)_table1.GetCell(var_colname,(int)(var_row == "" ? 0 : double.Parse(var_row,cul)),bool.Parse("true".ToLower(cul)));
+				_preview.Text =(string)_table1.GetCell(var_colname,(int)(var_row == "" ? 0 : double.Parse(var_row,cul)),true);
 			return "";}
 			catch (Exception ex){
 				this.ShowError(ex, "_table1_selectionchanged");
