@@ -14,7 +14,7 @@ namespace Dbasic
 		private string _menuact2tree_click()
 		{
 			string var_labeltotal="";
-			string var_gonext="";
+			string var_isnew="";
 			string var_checklevelresult="";
 			int var_i=0;
 			int var_j=0;
@@ -82,72 +82,72 @@ namespace Dbasic
 					var_i = 0;
 					while(var_i <= _table1.dataTable.DefaultView.Count - 1)
 					{
-						var_gonext = "true";
+						var_isnew = "true";
 						var_j = 0;
 						while(var_j <= _tree.Count - 1)
 						{
 							_node1.Value = _tree.GetNode(var_j);
 							if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0], var_i, true))
 							{
-								var_gonext = "false";
+								var_isnew = "false";
 								break;
 							}
 							var_j = var_j + 1;
 						}
-						if(var_gonext.ToLower(cul) == "true")
+						if(var_isnew.ToLower(cul) == "true")
 						{
 							_node1.Value = _tree.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[0], var_i, true));
 						}
-						var_gonext = "true";
+						var_isnew = "true";
 						var_k = 0;
 						while(var_k <= _node1.Count - 1)
 						{
 							_node2.Value = _node1.GetNode(var_k);
 							if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1], var_i, true))
 							{
-								var_gonext = "false";
+								var_isnew = "false";
 								break;
 							}
 							var_k = var_k + 1;
 						}
-						if(var_gonext.ToLower(cul) == "true")
+						if(var_isnew.ToLower(cul) == "true")
 						{
 							_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[1], var_i, true));
 						}
 						if((((string[])var_levelstree)[2] ?? "").Length > 0)
 						{
-							var_gonext = "true";
+							var_isnew = "true";
 							var_l = 0;
 							while(var_l <= _node2.Count - 1)
 							{
 								_node1.Value = _node2.GetNode(var_l);
 								if(_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[2], var_i, true))
 								{
-									var_gonext = "false";
+									var_isnew = "false";
 									break;
 								}
 								var_l = var_l + 1;
 							}
-							if(var_gonext.ToLower(cul) == "true")
+							if(var_isnew.ToLower(cul) == "true")
 							{
 								_node1.Value = _node2.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[2], var_i, true));
 							}
 						}
 						if((((string[])var_levelstree)[3] ?? "").Length > 0)
 						{
-							var_gonext = "true";
+							var_isnew = "true";
 							var_l = 0;
 							while(var_l <= _node1.Count - 1)
 							{
 								_node2.Value = _node1.GetNode(var_l);
 								if(_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[3], var_i, true))
 								{
-									var_gonext = "false";
+									var_isnew = "false";
 									break;
 								}
 								var_l = var_l + 1;
 							}
-							if(var_gonext.ToLower(cul) == "true")
+							if(var_isnew.ToLower(cul) == "true")
 							{
 								_node2.Value = _node1.AddNewNode((string)_table1.GetCell(((string[])var_levelstree)[3], var_i, true));
 							}
