@@ -28,11 +28,11 @@ namespace Dbasic
 				if (_table1.dataTable.DefaultView.Count != 0)
 				{
 					var_i = "0";
-					for (double _i= System.Double.Parse(var_i, cul); _i <=  _table1.dataTable.DefaultView.Count-1; _i += 1)
+					for (double _i= 0; _i <=  _table1.dataTable.DefaultView.Count-1; _i += 1)
 					{
 						var_isnew = "true";
 						var_j = "0";
-						for (double _j= System.Double.Parse(var_j, cul); _j <=  _tree.Count-1; _j += 1)
+						for (double _j= 0; _j <=  _tree.Count-1; _j += 1)
 						{
 							_node1.Value = _tree.GetNode((int)(var_j==""?0:System.Double.Parse(var_j, cul)));
 							if ((_node1.Text == (string)_table1.GetCell(((string[])var_levelstree)[0] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
@@ -48,7 +48,7 @@ namespace Dbasic
 						}
 						var_isnew = "true";
 						var_j = "0";
-						for (double _j= System.Double.Parse(var_j, cul); _j <=  _node1.Count-1; _j += 1)
+						for (double _j= 0; _j <=  _node1.Count-1; _j += 1)
 						{
 							_node2.Value = _node1.GetNode((int)(var_j==""?0:System.Double.Parse(var_j, cul)));
 							if ((_node2.Text == (string)_table1.GetCell(((string[])var_levelstree)[1] ?? "",(int)(var_i==""?0:System.Double.Parse(var_i, cul)), true)))
@@ -224,7 +224,7 @@ namespace Dbasic
 			try{
 				var_isused = "0";
 				var_i = "0";
-				for (double _i= System.Double.Parse(var_i, cul); _i <= 3; _i += 1)
+				for (double _i= 0; _i <= 3; _i += 1)
 				{
 					var_levelname = ((string[])var_levelstree)[(int)(var_i==""?0:System.Double.Parse(var_i, cul))];
 					if ((CompareEqual(var_levelname ?? "", "") && CompareEqual(var_isused, "0")))
