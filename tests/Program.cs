@@ -49,7 +49,7 @@ public class Program : IDisposable
 		thread = new Thread(delegate () { ctor.Invoke(App, new object[] { new string[0] }); });
 		thread.SetApartmentState(ApartmentState.STA);
 		thread.Start();
-		Until(() => Dialog() != null || (App.mainForm != null && App.mainForm.Visible));
+		Until(() => Dialog() != null || (App.mainForm != null && App.mainForm.Visible && App.mainForm.IsHandleCreated));
 		if (Dialog() == null) Until(() => On(() => Shown(App.mainForm)));
 	}
 
