@@ -274,9 +274,9 @@ namespace Dbasic
 					else
 					{
 						System.Windows.Forms.MessageBox.Show("Your action file is now empty and it will be deleted", "No more actions!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+						var_tosavena = "false";
 						_clear_click();
 						System.IO.File.Delete(System.IO.Path.Combine(b4pdir, var_actionfile));
-						var_tosavena = "false";
 					}
 				}
 				

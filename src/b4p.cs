@@ -638,6 +638,8 @@ public partial class b4p : Runtime {
 		//frame.menu[@name=clear]
 		private string _clear_click(){
 			try{
+				//St quitaction
+				this._quitaction();
 				//St table1 Clear
 				_table1.dataTable.Clear();
 				_table1.dataTable.AcceptChanges();

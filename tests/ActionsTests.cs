@@ -236,6 +236,21 @@ public class ActionsTests
 	}
 
 	[Fact]
+	public void SetupAfterADeleteOffersToSaveTheListAsItStood()
+	{
+		using (Program p = Start())
+		{
+			Select(p, "_table1", 0, 1);
+			p.Click("_buttondelna", "Yes");
+			p.Click("_setup");
+			Choose(p, 1, 8);
+			Assert.Contains("Your action list has changed", p.Click("_buttonok", "Yes"));
+			Assert.Equal("Call Bob;@phone;Garden\nMow lawn;@home;Garden\n", Program.Read(Action1).Replace("\r", ""));
+			p.Click("_csv", "Cancel");
+		}
+	}
+
+	[Fact]
 	public void DeleteAnsweredNoLeavesTheList()
 	{
 		using (Program p = Start())
@@ -250,9 +265,10 @@ public class ActionsTests
 	[Fact]
 	public void DeletingTheOnlyActionEmptiesTheListAndDeletesTheFile()
 	{
-		Program.Files("Fields.ini", "Desc;Context\r\n", Action1, "Call Bob;@phone\r\n");
+		Program.Files("Fields.ini", "Desc;Context\r\n", Action1, "Call Bob;@phone\r\nBuy milk;@shop\r\n");
 		using (Program p = new Program())
 		{
+			p.Click("_buttondelna", "Yes");
 			Assert.Contains("now empty", p.Click("_buttondelna", "Yes", "OK"));
 			Assert.Empty(p.Rows("_table1"));
 			Assert.False(Visible(p, "_table1"));
